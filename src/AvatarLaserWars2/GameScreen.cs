@@ -16,10 +16,8 @@ using DRARAVAN.Drawing.Collision;
 using DRARAVAN.AvatarLaserWars2.Environment;
 using Microsoft.Xna.Framework.Audio;
 using DRARAVAN.Audio;
-using DRARAVAN.AvatarLaserWars2.UI.SummaryScreens;
 using DRARAVAN.AvatarLaserWars2.Weapons;
 using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
-using DRARAVAN.Avatars.Avatar;
 
 namespace DRARAVAN.AvatarLaserWars2
 {

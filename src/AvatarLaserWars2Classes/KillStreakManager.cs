@@ -17,7 +17,6 @@ using DRARAVAN.Timers;
 using DRARAVAN.Input;
 using DRARAVAN.AvatarLaserWars2.Net;
 using DRARAVAN.Text;
-using DRARAVAN.Xact;
 
 namespace DRARAVAN.AvatarLaserWars2
 {

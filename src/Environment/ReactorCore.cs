@@ -2,7 +2,6 @@ using System;
 using DRARAVAN.Drawing;
 using Microsoft.Xna.Framework.Graphics;
 using DRARAVAN.Drawing.Particles;
-using DRARAVAN.Drawing.Primitives;
 using DRARAVAN.Drawing.Effects;
 using Microsoft.Xna.Framework;
 using DRARAVAN.Drawing.UI;

@@ -13,14 +13,11 @@ using DRARAVAN.AvatarLaserWars2;
 using DRARAVAN.AvatarLaserWars2.UI;
 using DRARAVAN.AvatarLaserWars2.Net;
 using DRARAVAN.Input;
-using DRARAVAN.Input.Devices;
-using DRARAVAN.Properties;
 using DRARAVAN.Text;
 using DRARAVAN.Timers;
 using DRARAVAN.Drawing.Particles;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Avatar;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 
@@ -458,7 +455,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
             int shotsToFire = 0;
             if (!hud.ReflectShotsTimer.Expired) shotsToFire += 3;
 
-            GunShotMessage.Send(hud.LocalPlayer.Gamer, hud.GetShootingTarget(innaccuracy), shotsToFire);
+            GunShotMessage.Send((LocalNetworkGamer)hud.LocalPlayer.Gamer, hud.GetShootingTarget(innaccuracy), shotsToFire);
             hud.InnaccuracyMultiplier = 1;
         }
 

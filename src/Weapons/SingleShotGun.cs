@@ -10,14 +10,11 @@ using DRARAVAN.AvatarLaserWars2;
 using DRARAVAN.AvatarLaserWars2.UI;
 using DRARAVAN.AvatarLaserWars2.Net;
 using DRARAVAN.Input;
-using DRARAVAN.Input.Devices;
-using DRARAVAN.Properties;
 using DRARAVAN.Text;
 using DRARAVAN.Timers;
 using DRARAVAN.Drawing.Particles;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Avatar;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 

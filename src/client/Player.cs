@@ -153,7 +153,7 @@ namespace DRARAVAN.AvatarLaserWars2
 
         #endregion
 
-        public PlayerMode _playerMode = PlayerMode.RightHand;
+        public PlayerMode _playerMode = PlayerMode.Gun;
 
         private bool _isWalkingFast;
         private bool _isMoveing;
@@ -875,7 +875,7 @@ namespace DRARAVAN.AvatarLaserWars2
                             if (IsLocal)
                             {
                                 //Reset number of ZeroG and Regular Grenades achievements on death
-                                if(Grenades[i].GrenadeType == GrenadeTypes.Regular
+                                if(Grenades[i].GrenadeType == GrenadeTypes.Normal
                                     || Grenades[i].GrenadeType == GrenadeTypes.Sticky
                                     || Grenades[i].GrenadeType == GrenadeTypes.ZeroGrav)
                                     AvatarLaserWars2Game.Instance.GameScreen.HUD.SingleGrenadeKills = 0;
@@ -1392,7 +1392,7 @@ namespace DRARAVAN.AvatarLaserWars2
 
                         upperAnimationTime = (float)CurrentGun.ReloadTime.TotalSeconds;
 
-                        if(this.Perk == Perks.FastMags)
+                        if(this.Perk == Perks.SleightOfHand)
                             upperAnimationTime /= 2.0f;
 
                         anim.Speed = (float)(anim.Duration.TotalSeconds / upperAnimationTime);

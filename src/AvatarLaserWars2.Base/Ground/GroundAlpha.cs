@@ -2,7 +2,6 @@ using System;
 using DRARAVAN.Drawing;
 using Microsoft.Xna.Framework.Graphics;
 using DRARAVAN.Drawing.Collision;
-using DRARAVAN.Drawing.Spatial;
 using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.AvatarLaserWars2.Environment

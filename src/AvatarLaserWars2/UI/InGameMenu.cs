@@ -6,19 +6,13 @@ using DRARAVAN.Drawing.UI;
 using DRARAVAN.Drawing;
 using Microsoft.Xna.Framework.Input;
 using DRARAVAN.Audio;
-using DRARAVAN.AvatarLaserWars;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Media;
-using DRARAVAN.Profiles;
-using Microsoft.Xna.Framework.Storage;
-using DRARAVAN.Net.GamerServices;
 using DRARAVAN.Text;
-using DRARAVAN.Net.Messages;
 using DRARAVAN.Drawing.Particles;
 using DRARAVAN.Timers;
-using DRARAVAN.Audio.Xact;
 #endregion
 
 namespace DRARAVAN.AvatarLaserWars2.UI

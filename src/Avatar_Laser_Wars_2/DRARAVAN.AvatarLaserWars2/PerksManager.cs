@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using DRARAVAN.Lighting;
 using DRARAVAN.Drawing;
 using DRARAVAN.Audio;
 using DRARAVAN.Text;

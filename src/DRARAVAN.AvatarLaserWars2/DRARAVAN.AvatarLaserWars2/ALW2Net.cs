@@ -2,13 +2,10 @@ using System.Linq;
 using DRARAVAN.Net;
 using Microsoft.Xna.Framework.Net;
 using System.IO;
-using DRARAVAN.CastleMinerZ.Utils;
 using Microsoft.Xna.Framework;
 using DRARAVAN.IO;
 using Microsoft.Xna.Framework.GamerServices;
 using DRARAVAN.AvatarLaserWars2.UI;
-using DRARAVAN.Net.GamerServices;
-using DRARAVAN.AvatarLaserWars2.Entities;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {

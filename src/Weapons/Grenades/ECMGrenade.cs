@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Net;
 using DRARAVAN.Drawing;
 using DRARAVAN.Drawing.Lights;
 using DRARAVAN.Drawing.Particles;
-using DRARAVAN.Drawing.Primitives;
 using DRARAVAN.Timers;
 using DRARAVAN.Audio;
 using DRARAVAN.AvatarLaserWars2.Net;

@@ -1,6 +1,3 @@
-using DRARAVAN.Achievements;
-using DRARAVAN.Texture;
-using DRARAVAN.CloudGaming;
 using DRARAVAN.Drawing;
 using Microsoft.Xna.Framework;
 

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework.Net;
-using DRARAVAN.Net.GamerManagement;
 using DRARAVAN.Drawing.Particles;
 using Microsoft.Xna.Framework;
 using DRARAVAN.AvatarLaserWars2.Net;

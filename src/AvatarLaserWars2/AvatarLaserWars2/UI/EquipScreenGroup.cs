@@ -4,10 +4,8 @@ using DRARAVAN.Drawing.Animation;
 using DRARAVAN.Drawing;
 using Microsoft.Xna.Framework.GamerServices;
 using DRARAVAN.Avatars;
-using DRARAVAN.Carbonite;
 using Microsoft.Xna.Framework;
 using DRARAVAN.AvatarLaserWars2.Weapons;
-using DRARAVAN.AvatarLaserWars2.Weapons.Guns;
 using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 
 namespace DRARAVAN.AvatarLaserWars2.UI
@@ -97,8 +95,8 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             
             Avatar.Animations.Play("Stand", 0, TimeSpan.Zero);
             Avatar.Animations.Play("IdleHead", 4, TimeSpan.Zero); //get to default animation ready
-            RightHand = Avatar.GetAvatarPart(AvatarBone.SelectedItem);
-            LeftHand = Avatar.GetAvatarPart(AvatarBone.Backpack);
+            RightHand = Avatar.GetAvatarPart(AvatarBone.HandRight);
+            LeftHand = Avatar.GetAvatarPart(AvatarBone.HandLeft);
             RightHand.Children.Clear();
             gunInHand = CurrentGun.CreateEntity(false);
             RightHand.Children.Add(gunInHand);

@@ -317,7 +317,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
 
                 if (myTeamCount >= (otherTeamCount + 2))
                 {
-                    LocalPlayer.Team = LocalPlayer.Team == Team.TeamOne ? Team.TeamTwo : Team.TeamOne;
+                    LocalPlayer.Team = LocalPlayer.Team == Team.One ? Team.Two : Team.One;
                     PlayerTeamMessage.Send((LocalNetworkGamer)LocalPlayer.Gamer, LocalPlayer.Team);
                 }
             }
@@ -686,7 +686,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
 
                 if (_game.GameMode == GameMode.TeamDeathmatch && _game.GameScreen.SummaryScreen.Team1Points != _game.GameScreen.SummaryScreen.Team2Points)
                 {
-                    if (this.LocalPlayer.Team == Team.TeamOne)
+                    if (this.LocalPlayer.Team == Team.One)
                     {
                         if (_game.GameScreen.SummaryScreen.Team1Points > _game.GameScreen.SummaryScreen.Team2Points)
                         {

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework;
 
 using DRARAVAN.Net;
-using DRARAVAN.Net.GamerServices;
 using System.IO;
 
 namespace DRARAVAN.AvatarLaserWars2.Net

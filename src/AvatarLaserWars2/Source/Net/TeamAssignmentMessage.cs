@@ -4,9 +4,7 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using DRARAVAN.Audio;
-using DRARAVAN.CastleMinerZ;
 using DRARAVAN.Net;
-using DRARAVAN.Net.GamerServices;
 using System.IO;
 
 namespace DRARAVAN.AvatarLaserWars2.Net

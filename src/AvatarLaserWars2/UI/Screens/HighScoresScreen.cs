@@ -1,4 +1,5 @@
 using System.Text;
+using DRARAVAN.Drawing;
 using DRARAVAN.Drawing.UI;
 using DRARAVAN.Input;
 using DRARAVAN.Text;

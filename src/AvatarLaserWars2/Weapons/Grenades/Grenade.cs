@@ -11,13 +11,11 @@ using DRARAVAN.Drawing.Particles;
 using DRARAVAN.Drawing.Collision;
 using DRARAVAN.Drawing.Lights;
 using DRARAVAN.AvatarLaserWars2.Environment;
-using DRARAVAN.AvatarLaserWars2.Weapons.Rifles;
 using DRARAVAN.Audio;
 using DRARAVAN.Text;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Net;
 using DRARAVAN.AvatarLaserWars2.Net;
-using DRARAVAN.Drawing.Physics.Constraints;
 
 namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
 {

@@ -9,7 +9,6 @@ using DRARAVAN.Net;
 using DRARAVAN.Text;
 using DRARAVAN.Drawing;
 using DRARAVAN.Drawing.UI;
-using DRARAVAN.Net.GamerServices;
 
 namespace DRARAVAN.AvatarLaserWars2.UI
 {

@@ -1,6 +1,4 @@
-using DRARAVAN.CastleMinerZ;
 using DRARAVAN.Drawing.UI;
-using DRARAVAN.CastleMinerZ.Achievements;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using DRARAVAN.AvatarLaserWars2;

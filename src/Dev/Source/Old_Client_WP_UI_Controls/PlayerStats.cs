@@ -10,33 +10,20 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using DRARAVAN.CastleMinerZ;
-using DRARAVAN.CastleMinerZ.AI;
-using DRARAVAN.CastleMinerZ.Inventory;
-using DRARAVAN.CastleMinerZ.Terrain;
-using DRARAVAN.CastleMinerZ.Utils;
-using DRARAVAN.CastleMinerZ.Net;
-using DRARAVAN.CastleMinerZ.GUI;
-using DRARAVAN.CastleMinerZ.GUI.Screens;
 
-using DRARAVAN.Net.GamerServices;
 using DRARAVAN.IO;
 using DRARAVAN.IO.Storage;
-using DRARAVAN.Diagnostics;
 
 using M = Microsoft.Xna.Framework;
 using MG = Microsoft.Xna.Framework.Graphics;
 using I = Microsoft.Xna.Framework.Input;
 using C = Microsoft.Xna.Framework.Content;
 using D = Microsoft.Xna.Framework.Design;
-using CN = Microsoft.Xna.Framework.Content.Pipeline;
 
 using DRARAVAN.AvatarLaserWars2.Weapons;
 using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
-using DRARAVAN.AvatarLaserWars2.Weapons.Explosives;
 using DRARAVAN.Drawing.Particles;
 using DRARAVAN.Drawing.Lights;
-using DRARAVAN.Avatar;
 
 namespace DRARAVAN.AvatarLaserWars2
 {

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using DRARAVAN.Avatars;
 using DRARAVAN.Drawing;
-using DRARAVAN.Avatars.Game_Hud;
 using DRARAVAN.Drawing.Collision;
 
 namespace DRARAVAN.AvatarLaserWars2

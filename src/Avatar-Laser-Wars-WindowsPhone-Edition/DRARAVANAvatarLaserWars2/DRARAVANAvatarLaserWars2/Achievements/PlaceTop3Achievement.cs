@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.AvatarLaserWars2.Achievements

@@ -4,20 +4,9 @@ using System.Linq;
 
 using DRARAVAN.IO;
 using DRARAVAN.Audio;
-using DRARAVAN.CastleMinerZ;
-using DRARAVAN.CastleMinerZ.GUI;
-using DRARAVAN.CastleMinerZ.Achievements;
-using DRARAVAN.CastleMinerZ.Net;
-using DRARAVAN.CastleMinerZ.Utils;
-using DRARAVAN.CastleMinerZ.AI;
-using DRARAVAN.CastleMinerZ.Inventory;
-using DRARAVAN.CastleMinerZ.Terrain;
-using DRARAVAN.CastleMinerZ.Drawing;
-using DRARAVAN.CastleMinerZ.Models;
 
 using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 using DRARAVAN.Drawing.Particles;
-using DRARAVAN.AvatarLaserWars2.Weapons.Explosives;
 using DRARAVAN.Drawing.Lights;
 
 using M = Microsoft.Xna.Framework;
@@ -25,7 +14,6 @@ using MG = Microsoft.Xna.Framework.Graphics;
 using I = Microsoft.Xna.Framework.Input;
 using C = Microsoft.Xna.Framework.Content;
 using D = Microsoft.Xna.Framework.Design;
-using CN = Microsoft.Xna.Framework.Content.Pipeline;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;

@@ -1,8 +1,6 @@
 using System.Linq;
 using Microsoft.Xna.Framework.Net;
 using DRARAVAN.Net;
-using DRARAVAN.AvatarLaserWars2.LevelSystem;
-using DRARAVAN.AvatarLaserWars2.Initialization;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {

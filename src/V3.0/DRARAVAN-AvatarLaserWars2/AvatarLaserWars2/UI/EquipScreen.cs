@@ -10,8 +10,6 @@ using DRARAVAN.Input;
 using DRARAVAN.Drawing.UI;
 using DRARAVAN.Drawing;
 using DRARAVAN.Drawing.Particles;
-using DRARAVAN.Net.PlayerManagement;
-using DRARAVAN.Avatar;
 using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 
 namespace DRARAVAN.AvatarLaserWars2.UI

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Audio;
 using DRARAVAN.Drawing.Particles;
 using DRARAVAN.Drawing;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Storage;
 using DRARAVAN.AvatarLaserWars2.Net;
 using DRARAVAN.Timers;
 using DRARAVAN.Audio;

@@ -1,15 +1,14 @@
 using System;
+using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Graphics.PackedVector;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using DRARAVAN.Drawing.Particles;
 using DRARAVAN.Drawing;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Storage;
 using DRARAVAN.AvatarLaserWars2.Net;
 using DRARAVAN.Timers;
 using Microsoft.Xna.Framework.Graphics;
-using Storage = Microsoft.Xna.Framework.Storage;
 using DRARAVAN.Audio;
 
 namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades

@@ -5,9 +5,7 @@ using Microsoft.Xna.Framework.Net;
 
 using DRARAVAN.Net;
 using DRARAVAN.IO;
-using DRARAVAN.CastleMinerZ.Net;
 using DRARAVAN.AvatarLaserWars2.Weapons;
-using DRARAVAN.AvatarLaserWars2.Weapons.Killstreaks;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {

@@ -1,0 +1,12 @@
+using System;
+
+namespace DRARAVAN.AvatarLaserWars2.Achievements
+{
+    public class ECMTakeDownShieldAchievement : DRARAVAN.AvatarLaserWars2.Achievements.ALW2Achievement
+    {
+        public ECMTakeDownShieldAchievement(ALW2AchievementManager manager, int shields, string name, int points) : base(manager, name, "", points) { throw new NotImplementedException(); }
+        protected override bool IsSastified { get; }
+        public override float ProgressTowardsUnlock { get; }
+        public override string ProgressTowardsUnlockMessage { get; }
+    }
+}

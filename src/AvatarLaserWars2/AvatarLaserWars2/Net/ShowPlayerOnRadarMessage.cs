@@ -1,0 +1,16 @@
+using System;
+using System.IO;
+using Microsoft.Xna.Framework.Net;
+
+namespace DRARAVAN.AvatarLaserWars2.Net
+{
+    public class ShowPlayerOnRadarMessage : DRARAVAN.AvatarLaserWars2.Net.ALW2Message
+    {
+        public static void Send(LocalNetworkGamer from, byte gamerId) { throw new NotImplementedException(); }
+        public byte GamerID { get; }
+        public override ALW2Message.MessageTypes MessageType { get; }
+        protected override SendDataOptions SendDataOptions { get; }
+        protected override void RecieveData(BinaryReader reader) { throw new NotImplementedException(); }
+        protected override void SendData(BinaryWriter writer) { throw new NotImplementedException(); }
+    }
+}

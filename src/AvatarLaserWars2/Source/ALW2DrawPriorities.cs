@@ -1,0 +1,7 @@
+namespace DRARAVAN.AvatarLaserWars2
+{
+    public enum ALW2DrawPriorities
+    {
+        PlayerShield = 0,
+    }
+}

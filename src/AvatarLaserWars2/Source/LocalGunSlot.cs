@@ -1,0 +1,7 @@
+namespace DRARAVAN.AvatarLaserWars2
+{
+    public enum LocalGunSlot
+    {
+        Sidearm = 0,
+    }
+}

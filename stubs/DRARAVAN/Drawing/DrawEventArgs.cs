@@ -1,0 +1,12 @@
+// Replacement for the DRARAVAN engine's DRARAVAN.Drawing.DrawEventArgs: only what the game calls.
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace DRARAVAN.Drawing
+{
+    public class DrawEventArgs : System.EventArgs
+    {
+        public GraphicsDevice Device { get; }
+        public GameTime GameTime { get; }
+    }
+}

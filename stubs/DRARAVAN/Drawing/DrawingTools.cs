@@ -1,0 +1,17 @@
+// Replacement for the DRARAVAN engine's DRARAVAN.Drawing.DrawingTools: only what the game calls.
+using System;
+using System.Text;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace DRARAVAN.Drawing
+{
+    public class DrawingTools
+    {
+        public static void DrawOutlinedText(SpriteBatch spriteBatch, SpriteFont font, string text, Vector2 position, Color textColor, Color outlineColor) { throw new NotImplementedException(); }
+        public static void DrawOutlinedText(SpriteBatch spriteBatch, SpriteFont font, string text, Vector2 position, Color textColor, Color outlineColor, int outlineWidth) { throw new NotImplementedException(); }
+        public static void DrawOutlinedText(SpriteBatch spriteBatch, SpriteFont font, StringBuilder text, Vector2 position, Color textColor, Color outlineColor, int outlineWidth) { throw new NotImplementedException(); }
+        public static Vector3 Compute(Ray ray, float distance) { throw new NotImplementedException(); }
+        public static int Intersects(Ray ray, Capsule capsule, out float? t1, out float? t2) { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,8 @@
+// Replacement for the DRARAVAN engine's DRARAVAN.Drawing.UI.SelectedMenuItemArgs: only what the game calls.
+namespace DRARAVAN.Drawing.UI
+{
+    public class SelectedMenuItemArgs : System.EventArgs
+    {
+        public MenuItemElement MenuItem { get; }
+    }
+}

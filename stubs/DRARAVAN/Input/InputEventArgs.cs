@@ -1,0 +1,8 @@
+// Replacement for the DRARAVAN engine's DRARAVAN.Input.InputEventArgs: only what the game calls.
+namespace DRARAVAN.Input
+{
+    public class InputEventArgs : System.EventArgs
+    {
+        public InputManager InputManager { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for XNA 4.0's Microsoft.Xna.Framework.Net.InviteAcceptedEventArgs, which MonoGame lacks.
+using Microsoft.Xna.Framework.GamerServices;
+
+namespace Microsoft.Xna.Framework.Net
+{
+    public class InviteAcceptedEventArgs : System.EventArgs
+    {
+        public SignedInGamer Gamer { get; }
+    }
+}
