@@ -1,12 +1,40 @@
-using System;
+using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.AvatarLaserWars2.Achievements
 {
-    public class ECMTakeDownShieldAchievement : DRARAVAN.AvatarLaserWars2.Achievements.ALW2Achievement
+    class ECMTakeDownShieldAchievement : ALW2Achievement
     {
-        public ECMTakeDownShieldAchievement(ALW2AchievementManager manager, int shields, string name, int points) : base(manager, name, "", points) { throw new NotImplementedException(); }
-        protected override bool IsSastified { get; }
-        public override float ProgressTowardsUnlock { get; }
-        public override string ProgressTowardsUnlockMessage { get; }
+        int _shields;
+        public ECMTakeDownShieldAchievement(ALW2AchievementManager manager, int shields, string name, int points)
+            : base(manager, name, "Take Down A Shield With An ECM Grenade", points)
+        {
+            _shields = shields;
+        }
+
+        protected override bool IsSastified
+        {
+            get { return PlayerStats.ShieldsTakenDownWithECMGrenade >= _shields; }
+        }
+
+        public override float ProgressTowardsUnlock
+        {
+            get { return MathHelper.Clamp((float)PlayerStats.ShieldsTakenDownWithECMGrenade / (float)_shields, 0f, 1f); }
+        }
+
+        private string lastString;
+        private int _lastAmount = -1;
+        public override string ProgressTowardsUnlockMessage
+        {
+            get
+            {
+                int amount = PlayerStats.ShieldsTakenDownWithECMGrenade;
+                if (_lastAmount != amount)
+                {
+                    _lastAmount = amount;
+                    lastString = "(" + amount.ToString() + "/" + _shields.ToString() + ") Shields";
+                }
+                return lastString;
+            }
+        }
     }
 }

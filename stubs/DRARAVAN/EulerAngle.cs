@@ -1,12 +1,18 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.EulerAngle: only what the game calls.
-using System;
 using Microsoft.Xna.Framework;
 
 namespace DRARAVAN
 {
     public struct EulerAngle
     {
-        public EulerAngle(Quaternion q) { throw new NotImplementedException(); }
-        public Angle Yaw { get; }
+        private Angle _yaw;
+
+        public EulerAngle(Quaternion q)
+        {
+            Vector3 forward = Vector3.Transform(Vector3.Forward, q);
+            _yaw = Angle.ATan2(-forward.X, -forward.Z);
+        }
+
+        public Angle Yaw { get { return _yaw; } }
     }
 }

@@ -1,5 +1,4 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.PlayerStats: only what the game calls.
-using System;
 using System.IO;
 
 namespace DRARAVAN
@@ -8,8 +7,21 @@ namespace DRARAVAN
     {
         public abstract int Version { get; }
         public string GamerTag { get; set; }
-        public void Load(BinaryReader reader) { throw new NotImplementedException(); }
-        public void Save(BinaryWriter writer) { throw new NotImplementedException(); }
+
+        public void Load(BinaryReader reader)
+        {
+            int version = reader.ReadInt32();
+            GamerTag = reader.ReadString();
+            LoadData(reader, version);
+        }
+
+        public void Save(BinaryWriter writer)
+        {
+            writer.Write(Version);
+            writer.Write(GamerTag ?? "");
+            SaveData(writer);
+        }
+
         protected abstract void SaveData(BinaryWriter writer);
         protected abstract void LoadData(BinaryReader reader, int version);
     }

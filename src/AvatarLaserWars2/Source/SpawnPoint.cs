@@ -1,12 +1,16 @@
-using System;
 using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.AvatarLaserWars2
 {
     public class SpawnPoint
     {
-        public SpawnPoint(Matrix transform) { throw new NotImplementedException(); }
-        public Vector3 Position { get; }
-        public Quaternion Rotation { get; }
+        public Vector3 Position;
+        public Quaternion Rotation;
+
+        public SpawnPoint(Matrix transform)
+        {
+            Vector3 scale;
+            transform.Decompose(out scale, out Rotation, out Position);
+        }
     }
 }

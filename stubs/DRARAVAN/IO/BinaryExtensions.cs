@@ -1,5 +1,4 @@
-// Replacement for the DRARAVAN engine's DRARAVAN.IO.BinaryExtensions: only what the game calls.
-using System;
+// Replacement for the DRARAVAN engine's BinaryReader/BinaryWriter extensions (DRARAVAN.IO): only what the game calls.
 using System.IO;
 using Microsoft.Xna.Framework;
 
@@ -7,7 +6,16 @@ namespace DRARAVAN.IO
 {
     public static class BinaryExtensions
     {
-        public static Vector3 ReadVector3(this BinaryReader reader) { throw new NotImplementedException(); }
-        public static void Write(this BinaryWriter writer, Vector3 value) { throw new NotImplementedException(); }
+        public static Vector3 ReadVector3(this BinaryReader reader)
+        {
+            return new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
+        }
+
+        public static void Write(this BinaryWriter writer, Vector3 value)
+        {
+            writer.Write(value.X);
+            writer.Write(value.Y);
+            writer.Write(value.Z);
+        }
     }
 }

@@ -5,14 +5,38 @@ namespace DRARAVAN.Timers
 {
     public class OneShotTimer
     {
-        public OneShotTimer(TimeSpan maxTime) { throw new NotImplementedException(); }
-        public OneShotTimer(TimeSpan maxTime, bool autoReset) { throw new NotImplementedException(); }
+        private TimeSpan _elapsed;
+
+        public OneShotTimer(TimeSpan maxTime) : this(maxTime, false) { }
+
+        public OneShotTimer(TimeSpan maxTime, bool autoReset)
+        {
+            MaxTime = maxTime;
+            AutoReset = autoReset;
+        }
+
         public TimeSpan MaxTime { get; set; }
-        public TimeSpan ElaspedTime { get; }
-        public float PercentComplete { get; }
-        public bool Expired { get; }
         public bool AutoReset { get; set; }
-        public void Update(TimeSpan elapsed) { throw new NotImplementedException(); }
-        public void Reset() { throw new NotImplementedException(); }
+        public TimeSpan ElaspedTime { get { return _elapsed; } }
+        public bool Expired { get { return _elapsed >= MaxTime; } }
+
+        public float PercentComplete
+        {
+            get { return MaxTime.Ticks <= 0 ? 1f : Math.Min(1f, (float)((double)_elapsed.Ticks / MaxTime.Ticks)); }
+        }
+
+        public void Update(TimeSpan elapsed)
+        {
+            if (AutoReset && Expired)
+                _elapsed = TimeSpan.Zero;
+            _elapsed += elapsed;
+            if (_elapsed > MaxTime)
+                _elapsed = MaxTime;
+        }
+
+        public void Reset()
+        {
+            _elapsed = TimeSpan.Zero;
+        }
     }
 }
