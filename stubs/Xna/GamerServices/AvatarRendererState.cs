@@ -4,5 +4,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum AvatarRendererState
     {
         Loading = 0,
+        Ready = 1,
     }
 }

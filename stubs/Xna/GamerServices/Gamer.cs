@@ -5,11 +5,21 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public abstract class Gamer
     {
-        public string Gamertag { get; }
+        public string Gamertag { get; internal set; }
         public object Tag { get; set; }
-        public bool IsDisposed { get; }
-        public IAsyncResult BeginGetProfile(AsyncCallback callback, object asyncState) { throw new NotImplementedException(); }
-        public GamerProfile EndGetProfile(IAsyncResult result) { throw new NotImplementedException(); }
-        public static SignedInGamerCollection SignedInGamers { get; }
+        public bool IsDisposed { get; internal set; }
+
+        public IAsyncResult BeginGetProfile(AsyncCallback callback, object asyncState)
+        {
+            return CompletedResult.Run(callback, asyncState, new GamerProfile());
+        }
+
+        public GamerProfile EndGetProfile(IAsyncResult result)
+        {
+            return (GamerProfile)CompletedResult.End(result);
+        }
+
+        // one local profile, signed in from the start
+        public static SignedInGamerCollection SignedInGamers { get; } = new SignedInGamerCollection();
     }
 }

@@ -4,5 +4,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum GamerPrivilegeSetting
     {
         Blocked = 0,
+        Everyone = 2,
     }
 }

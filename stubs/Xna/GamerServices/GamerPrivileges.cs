@@ -3,7 +3,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public class GamerPrivileges
     {
-        public GamerPrivilegeSetting AllowCommunication { get; }
-        public bool AllowOnlineSessions { get; }
+        public GamerPrivilegeSetting AllowCommunication { get { return GamerPrivilegeSetting.Everyone; } }
+        public bool AllowOnlineSessions { get { return true; } }
     }
 }

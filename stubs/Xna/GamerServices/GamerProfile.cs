@@ -6,6 +6,10 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public class GamerProfile
     {
-        public Stream GetGamerPicture() { throw new NotImplementedException(); }
+        // a blank 1x1 PNG
+        public Stream GetGamerPicture()
+        {
+            return new MemoryStream(Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR42mNgAAAAAgAB5Sfe/AAAAABJRU5ErkJggg=="));
+        }
     }
 }

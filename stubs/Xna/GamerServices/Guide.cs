@@ -4,14 +4,30 @@ using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
+    // Billing stand-in: the game is unpaid (trial) unless a test sets SimulateTrialMode = false.
+    // Dialogs show nothing and finish at once with their default answer.
     public class Guide
     {
-        public static bool IsTrialMode { get; }
+        public static bool SimulateTrialMode { get; set; } = true;
+        public static bool IsTrialMode { get { return SimulateTrialMode; } }
         public static bool IsVisible { get; }
-        public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { throw new NotImplementedException(); }
-        public static void ShowSignIn(int paneCount, bool onlineOnly) { throw new NotImplementedException(); }
-        public static IAsyncResult BeginShowKeyboardInput(PlayerIndex player, string title, string description, string defaultText, AsyncCallback callback, object state) { throw new NotImplementedException(); }
-        public static string EndShowKeyboardInput(IAsyncResult result) { throw new NotImplementedException(); }
-        public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state) { throw new NotImplementedException(); }
+        public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { }
+        public static void ShowSignIn(int paneCount, bool onlineOnly) { }
+        public static void ShowMarketplace(PlayerIndex player) { }
+
+        public static IAsyncResult BeginShowKeyboardInput(PlayerIndex player, string title, string description, string defaultText, AsyncCallback callback, object state)
+        {
+            return CompletedResult.Run(callback, state, defaultText);
+        }
+
+        public static string EndShowKeyboardInput(IAsyncResult result)
+        {
+            return (string)CompletedResult.End(result);
+        }
+
+        public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
+        {
+            return CompletedResult.Run(callback, state, focusButton);
+        }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for XNA 4.0's Microsoft.Xna.Framework.GamerServices.SignedInGamer, which MonoGame lacks.
-using System;
-
 namespace Microsoft.Xna.Framework.GamerServices
 {
     public class SignedInGamer : Microsoft.Xna.Framework.GamerServices.Gamer
     {
-        public PlayerIndex PlayerIndex { get; }
-        public GamerPrivileges Privileges { get; }
+        public PlayerIndex PlayerIndex { get; internal set; }
+        public GamerPrivileges Privileges { get; } = new GamerPrivileges();
         public bool IsGuest { get; }
-        public GameDefaults GameDefaults { get; }
-        public FriendCollection GetFriends() { throw new NotImplementedException(); }
+        public GameDefaults GameDefaults { get; } = new GameDefaults();
+
+        // no friends
+        public FriendCollection GetFriends()
+        {
+            return new FriendCollection();
+        }
     }
 }

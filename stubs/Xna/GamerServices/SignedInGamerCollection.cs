@@ -5,6 +5,21 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public class SignedInGamerCollection : Microsoft.Xna.Framework.GamerServices.GamerCollection<Microsoft.Xna.Framework.GamerServices.SignedInGamer>
     {
-        public SignedInGamer this[PlayerIndex index] { get { throw new NotImplementedException(); } }
+        // the OS user, signed in on PlayerIndex.One
+        public SignedInGamerCollection()
+        {
+            Items.Add(new SignedInGamer { PlayerIndex = PlayerIndex.One, Gamertag = Environment.UserName });
+        }
+
+        public SignedInGamer this[PlayerIndex index]
+        {
+            get
+            {
+                foreach (SignedInGamer gamer in this)
+                    if (gamer.PlayerIndex == index)
+                        return gamer;
+                return null;
+            }
+        }
     }
 }

@@ -1,17 +1,72 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.IO.Storage.SaveDevice: only what the game calls.
 using System;
+using System.IO;
+using System.IO.Compression;
+using System.Security.Cryptography;
 using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.IO.Storage
 {
+    // A folder on disk. Files: a compressed flag byte, an HMAC-MD5 of the data under the key, the data.
     public abstract class SaveDevice : GameComponent, System.IDisposable
     {
-        protected SaveDevice() : base(DRARAVANGame.Instance) { throw new NotImplementedException(); }
+        internal string _folder;
+        internal byte[] _key;
+        SuccessCallback _prompt;
+
+        protected SaveDevice() : base(DRARAVANGame.Instance) { }
+
         public bool PromptForReselect { get; set; }
-        public event EventHandler<SaveDeviceEventArgs> DeviceDisconnected;
-        public void PromptForDevice(SuccessCallback callback) { throw new NotImplementedException(); }
-        public void Load(string fileName, FileAction loadAction) { throw new NotImplementedException(); }
-        public void Save(string fileName, bool tamperProof, bool compressed, FileAction saveAction) { throw new NotImplementedException(); }
-        public void Flush() { throw new NotImplementedException(); }
+
+        // the folder never goes away, so this never fires
+        public event EventHandler<SaveDeviceEventArgs> DeviceDisconnected { add { } remove { } }
+
+        // answered on the next Update, as the device selector would
+        public void PromptForDevice(SuccessCallback callback)
+        {
+            _prompt = callback;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            SuccessCallback prompt = _prompt;
+            if (prompt != null)
+            {
+                _prompt = null;
+                Directory.CreateDirectory(_folder);
+                prompt(true);
+            }
+        }
+
+        public void Load(string fileName, FileAction loadAction)
+        {
+            byte[] file = File.ReadAllBytes(Path.Combine(_folder, fileName));
+            byte[] data = file[17..];
+            if (!HMACMD5.HashData(_key, data).AsSpan().SequenceEqual(file.AsSpan(1, 16)))
+                throw new InvalidDataException(fileName + " has been altered");
+            Stream stream = new MemoryStream(data);
+            if (file[0] != 0)
+                stream = new DeflateStream(stream, CompressionMode.Decompress);
+            using (stream)
+                loadAction(stream);
+        }
+
+        // every file is tamper-proofed; tamperProof is always true at the call
+        public void Save(string fileName, bool tamperProof, bool compressed, FileAction saveAction)
+        {
+            MemoryStream buffer = new MemoryStream();
+            Stream stream = compressed ? new DeflateStream(buffer, CompressionLevel.Optimal, true) : buffer;
+            saveAction(stream);
+            stream.Dispose();
+            byte[] data = buffer.ToArray();
+            byte[] file = new byte[17 + data.Length];
+            file[0] = (byte)(compressed ? 1 : 0);
+            HMACMD5.HashData(_key, data).CopyTo(file, 1);
+            data.CopyTo(file, 17);
+            File.WriteAllBytes(Path.Combine(_folder, fileName), file);
+        }
+
+        // Save writes through
+        public void Flush() { }
     }
 }

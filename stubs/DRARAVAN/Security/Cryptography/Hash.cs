@@ -3,6 +3,11 @@ namespace DRARAVAN.Security.Cryptography
 {
     public class Hash
     {
+        internal Hash(byte[] data)
+        {
+            Data = data;
+        }
+
         public byte[] Data { get; }
     }
 }

@@ -1,10 +1,13 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.Security.Cryptography.MD5HashProvider: only what the game calls.
-using System;
+using System.Security.Cryptography;
 
 namespace DRARAVAN.Security.Cryptography
 {
     public class MD5HashProvider
     {
-        public Hash Compute(byte[] data) { throw new NotImplementedException(); }
+        public Hash Compute(byte[] data)
+        {
+            return new Hash(MD5.HashData(data));
+        }
     }
 }
