@@ -5,7 +5,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public abstract class Gamer
     {
-        public string Gamertag { get; }
+        public string Gamertag { get; protected set; }
         public object Tag { get; set; }
         public bool IsDisposed { get; }
         public IAsyncResult BeginGetProfile(AsyncCallback callback, object asyncState) { throw new NotImplementedException(); }

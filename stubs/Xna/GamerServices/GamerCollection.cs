@@ -7,5 +7,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     public class GamerCollection<T> : System.Collections.ObjectModel.ReadOnlyCollection<T> where T : Gamer
     {
         public GamerCollection() : base(new List<T>()) { throw new NotImplementedException(); }
+        internal GamerCollection(IList<T> list) : base(list) { }
     }
 }

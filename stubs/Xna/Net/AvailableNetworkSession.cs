@@ -3,5 +3,11 @@ namespace Microsoft.Xna.Framework.Net
 {
     public class AvailableNetworkSession
     {
+        internal readonly NetworkSession.Shared Session;
+
+        internal AvailableNetworkSession(NetworkSession.Shared session)
+        {
+            Session = session;
+        }
     }
 }

@@ -3,10 +3,19 @@ namespace Microsoft.Xna.Framework.Net
 {
     public class NetworkGamer : Microsoft.Xna.Framework.GamerServices.Gamer
     {
-        public bool IsLocal { get; }
+        internal NetworkGamer(NetworkSession session, byte id, string gamertag, bool isHost)
+        {
+            Session = session;
+            Id = id;
+            Gamertag = gamertag;
+            IsHost = isHost;
+        }
+
+        public bool IsLocal { get { return this is LocalNetworkGamer; } }
         public bool IsHost { get; }
         public byte Id { get; }
         public bool IsTalking { get; }
-        public bool HasLeftSession { get; }
+        public bool HasLeftSession { get; internal set; }
+        public NetworkSession Session { get; }
     }
 }

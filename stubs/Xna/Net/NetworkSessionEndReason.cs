@@ -3,5 +3,9 @@ namespace Microsoft.Xna.Framework.Net
 {
     public enum NetworkSessionEndReason
     {
+        ClientSignedOut,
+        HostEndedSession,
+        RemovedByHost,
+        Disconnected,
     }
 }

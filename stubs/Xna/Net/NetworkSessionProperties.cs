@@ -1,10 +1,18 @@
 // Stand-in for XNA 4.0's Microsoft.Xna.Framework.Net.NetworkSessionProperties, which MonoGame lacks.
-using System;
-
 namespace Microsoft.Xna.Framework.Net
 {
     public class NetworkSessionProperties
     {
-        public int? this[int index] { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+        readonly int?[] _values = new int?[8];
+
+        public int? this[int index] { get { return _values[index]; } set { _values[index] = value; } }
+
+        internal bool Matches(NetworkSessionProperties session)
+        {
+            for (int i = 0; i < _values.Length; i++)
+                if (_values[i] != null && _values[i] != session[i])
+                    return false;
+            return true;
+        }
     }
 }

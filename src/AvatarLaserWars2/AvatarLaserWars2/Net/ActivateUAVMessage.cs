@@ -1,15 +1,37 @@
-using System;
 using System.IO;
 using Microsoft.Xna.Framework.Net;
+using DRARAVAN.Net;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {
-    public class ActivateUAVMessage : DRARAVAN.AvatarLaserWars2.Net.ALW2Message
+    public class ActivateUAVMessage : ALW2Message
     {
-        public static void Send(LocalNetworkGamer from) { throw new NotImplementedException(); }
-        public override ALW2Message.MessageTypes MessageType { get; }
-        protected override SendDataOptions SendDataOptions { get; }
-        protected override void RecieveData(BinaryReader reader) { throw new NotImplementedException(); }
-        protected override void SendData(BinaryWriter writer) { throw new NotImplementedException(); }
+        private ActivateUAVMessage()
+        {
+        }
+
+        public static void Send(LocalNetworkGamer from)
+        {
+            ActivateUAVMessage message = GetSendInstance<ActivateUAVMessage>();
+            message.DoSend(from);
+        }
+
+        public override MessageTypes MessageType
+        {
+            get { return MessageTypes.KillstreakMessage; }
+        }
+
+        protected override SendDataOptions SendDataOptions
+        {
+            get { return SendDataOptions.Reliable; }
+        }
+
+        protected override void RecieveData(BinaryReader reader)
+        {
+        }
+
+        protected override void SendData(BinaryWriter writer)
+        {
+        }
     }
 }

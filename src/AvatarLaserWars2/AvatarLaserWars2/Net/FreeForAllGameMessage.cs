@@ -1,14 +1,32 @@
-using System;
 using System.IO;
 using Microsoft.Xna.Framework.Net;
+using DRARAVAN.Net;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {
-    public class FreeForAllGameMessage : DRARAVAN.Net.Message
+    public class FreeForAllGameMessage : Message
     {
-        public static void Send(LocalNetworkGamer from) { throw new NotImplementedException(); }
-        protected override SendDataOptions SendDataOptions { get; }
-        protected override void RecieveData(BinaryReader reader) { throw new NotImplementedException(); }
-        protected override void SendData(BinaryWriter writer) { throw new NotImplementedException(); }
+        private FreeForAllGameMessage()
+        {
+        }
+
+        public static void Send(LocalNetworkGamer from)
+        {
+            FreeForAllGameMessage message = GetSendInstance<FreeForAllGameMessage>();
+            message.DoSend(from);
+        }
+
+        protected override SendDataOptions SendDataOptions
+        {
+            get { return SendDataOptions.Reliable | SendDataOptions.InOrder; }
+        }
+
+        protected override void RecieveData(BinaryReader reader)
+        {
+        }
+
+        protected override void SendData(BinaryWriter writer)
+        {
+        }
     }
 }

@@ -1,16 +1,38 @@
-using System;
 using System.IO;
-using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 using Microsoft.Xna.Framework.Net;
+using DRARAVAN.Net;
+using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {
-    public class GrenadeHitPlayerMessage : DRARAVAN.Net.Message
+    public class GrenadeHitPlayerMessage : Message
     {
-        public static void Send(LocalNetworkGamer from, NetworkGamer thrower, GrenadeTypes grenadeType) { throw new NotImplementedException(); }
-        public GrenadeTypes GrenadeType { get; }
-        protected override SendDataOptions SendDataOptions { get; }
-        protected override void RecieveData(BinaryReader reader) { throw new NotImplementedException(); }
-        protected override void SendData(BinaryWriter writer) { throw new NotImplementedException(); }
+        public GrenadeTypes GrenadeType;
+
+        private GrenadeHitPlayerMessage()
+        {
+        }
+
+        public static void Send(LocalNetworkGamer from, NetworkGamer thrower, GrenadeTypes grenadeType)
+        {
+            GrenadeHitPlayerMessage message = GetSendInstance<GrenadeHitPlayerMessage>();
+            message.GrenadeType = grenadeType;
+            message.DoSend(from, thrower);
+        }
+
+        protected override SendDataOptions SendDataOptions
+        {
+            get { return SendDataOptions.Reliable; }
+        }
+
+        protected override void RecieveData(BinaryReader reader)
+        {
+            GrenadeType = (GrenadeTypes)reader.ReadByte();
+        }
+
+        protected override void SendData(BinaryWriter writer)
+        {
+            writer.Write((byte)GrenadeType);
+        }
     }
 }

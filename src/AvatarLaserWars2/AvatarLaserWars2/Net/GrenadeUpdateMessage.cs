@@ -1,19 +1,52 @@
-using System;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
+using DRARAVAN.IO;
+using DRARAVAN.Net;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {
-    public class GrenadeUpdateMessage : DRARAVAN.AvatarLaserWars2.Net.ALW2Message
+    public class GrenadeUpdateMessage : ALW2Message
     {
-        public static void Send(LocalNetworkGamer from, int id, Vector3 location, Vector3 velocity) { throw new NotImplementedException(); }
-        public int ID { get; }
-        public Vector3 Location { get; }
-        public Vector3 Velocity { get; }
-        public override ALW2Message.MessageTypes MessageType { get; }
-        protected override SendDataOptions SendDataOptions { get; }
-        protected override void RecieveData(BinaryReader reader) { throw new NotImplementedException(); }
-        protected override void SendData(BinaryWriter writer) { throw new NotImplementedException(); }
+        public int ID;
+        public Vector3 Location;
+        public Vector3 Velocity;
+
+        private GrenadeUpdateMessage()
+        {
+        }
+
+        public static void Send(LocalNetworkGamer from, int id, Vector3 location, Vector3 velocity)
+        {
+            GrenadeUpdateMessage message = GetSendInstance<GrenadeUpdateMessage>();
+            message.ID = id;
+            message.Location = location;
+            message.Velocity = velocity;
+            message.DoSend(from);
+        }
+
+        public override MessageTypes MessageType
+        {
+            get { return MessageTypes.PlayerUpdate; }
+        }
+
+        protected override SendDataOptions SendDataOptions
+        {
+            get { return SendDataOptions.InOrder; }
+        }
+
+        protected override void RecieveData(BinaryReader reader)
+        {
+            ID = reader.ReadByte();
+            Location = reader.ReadVector3();
+            Velocity = reader.ReadVector3();
+        }
+
+        protected override void SendData(BinaryWriter writer)
+        {
+            writer.Write((byte)ID);
+            writer.Write(Location);
+            writer.Write(Velocity);
+        }
     }
 }

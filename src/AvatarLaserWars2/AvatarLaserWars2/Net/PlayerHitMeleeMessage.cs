@@ -1,14 +1,32 @@
-using System;
 using System.IO;
 using Microsoft.Xna.Framework.Net;
+using DRARAVAN.Net;
 
 namespace DRARAVAN.AvatarLaserWars2.Net
 {
-    public class PlayerHitMeleeMessage : DRARAVAN.Net.Message
+    public class PlayerHitMeleeMessage : Message
     {
-        public static void Send(LocalNetworkGamer from, NetworkGamer victim) { throw new NotImplementedException(); }
-        protected override SendDataOptions SendDataOptions { get; }
-        protected override void RecieveData(BinaryReader reader) { throw new NotImplementedException(); }
-        protected override void SendData(BinaryWriter writer) { throw new NotImplementedException(); }
+        private PlayerHitMeleeMessage()
+        {
+        }
+
+        public static void Send(LocalNetworkGamer from, NetworkGamer victim)
+        {
+            PlayerHitMeleeMessage message = GetSendInstance<PlayerHitMeleeMessage>();
+            message.DoSend(from, victim);
+        }
+
+        protected override SendDataOptions SendDataOptions
+        {
+            get { return SendDataOptions.Reliable; }
+        }
+
+        protected override void RecieveData(BinaryReader reader)
+        {
+        }
+
+        protected override void SendData(BinaryWriter writer)
+        {
+        }
     }
 }
