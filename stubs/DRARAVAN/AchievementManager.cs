@@ -1,5 +1,6 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.AchievementManager<T>: only what the game calls.
 using System;
+using System.Collections.Generic;
 
 namespace DRARAVAN
 {
@@ -10,6 +11,7 @@ namespace DRARAVAN
         public void AddAcheivement(AchievementManager<T>.Achievement achievement) { throw new NotImplementedException(); }
         public virtual void OnAchieved(AchievementManager<T>.Achievement achievement) { throw new NotImplementedException(); }
         public void Update() { throw new NotImplementedException(); }
+        internal List<Achievement> Achievements { get { throw new NotImplementedException(); } }
 
         public abstract class Achievement
         {

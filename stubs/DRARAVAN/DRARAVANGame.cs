@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using DRARAVAN.Drawing.UI;
+using DRARAVAN.Input;
 using DRARAVAN.Net;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
@@ -12,28 +13,173 @@ namespace DRARAVAN
 {
     public class DRARAVANGame : Game
     {
-        public static DRARAVANGame Instance { get; }
-        public DRARAVANGame(bool preferMultiSampling, Version version) { throw new NotImplementedException(); }
+        GraphicsDeviceManager _graphics;
+        SpriteBatch _spriteBatch;
+        InputManager _input = new InputManager();
+        PacketReader _packetReader;
+
+        public static DRARAVANGame Instance { get; private set; }
+
+        public DRARAVANGame(bool preferMultiSampling, Version version)
+        {
+            Instance = this;
+            Version = version;
+            _graphics = new GraphicsDeviceManager(this);
+            _graphics.PreferredBackBufferWidth = 1280;
+            _graphics.PreferredBackBufferHeight = 720;
+            _graphics.PreferMultiSampling = preferMultiSampling;
+            Content.RootDirectory = "Content";
+            ScreenManager = new ScreenGroup(false);
+        }
+
         public Version Version { get; }
         public bool PauseDuringGuide { get; set; }
         public bool ShowTitleSafeArea { get; set; }
         public float Brightness { get; set; }
-        public Texture2D DummyTexture { get; }
+        public Texture2D DummyTexture { get; private set; }
         public ScreenGroup ScreenManager { get; }
-        public NetworkSession CurrentNetworkSession { get; }
-        public void StartGamerServices() { throw new NotImplementedException(); }
-        protected virtual void SecondaryLoad() { throw new NotImplementedException(); }
-        public void ShowMarketPlace() { throw new NotImplementedException(); }
-        public void CrashGame(Exception e) { throw new NotImplementedException(); }
-        public void LeaveGame() { throw new NotImplementedException(); }
-        public void HostGame(NetworkSessionType sessionType, NetworkSessionProperties properties, IList<SignedInGamer> gamers, int maxPlayers, bool hostMigration, bool joinInProgress, SuccessCallback callback) { throw new NotImplementedException(); }
-        public void JoinGame(AvailableNetworkSession session, SuccessCallback callback) { throw new NotImplementedException(); }
-        public void JoinInvitedGame(IList<SignedInGamer> gamers, SuccessCallback callback) { throw new NotImplementedException(); }
-        protected virtual void OnGamerJoined(NetworkGamer gamer) { throw new NotImplementedException(); }
-        protected virtual void OnGamerLeft(NetworkGamer gamer) { throw new NotImplementedException(); }
-        protected virtual void SendNetworkUpdates(NetworkSession session, GameTime gameTime) { throw new NotImplementedException(); }
-        protected virtual void OnMessage(Message message) { throw new NotImplementedException(); }
-        protected virtual void OnPlayerSignedOut(SignedInGamer gamer) { throw new NotImplementedException(); }
-        public virtual void OnSessionEnded(NetworkSessionEndReason reason) { throw new NotImplementedException(); }
+        public NetworkSession CurrentNetworkSession { get; private set; }
+
+        public void StartGamerServices()
+        {
+            GC.KeepAlive(Gamer.SignedInGamers);
+        }
+
+        protected override void LoadContent()
+        {
+            _spriteBatch = new SpriteBatch(GraphicsDevice);
+            DummyTexture = new Texture2D(GraphicsDevice, 1, 1);
+            DummyTexture.SetData(new[] { Color.White });
+            TaskScheduler.QueueUserWorkItem(delegate
+            {
+                try
+                {
+                    SecondaryLoad();
+                }
+                catch (Exception e)
+                {
+                    CrashGame(e);
+                }
+            }, null);
+        }
+
+        protected virtual void SecondaryLoad() { }
+
+        public void ShowMarketPlace()
+        {
+            Guide.ShowMarketplace(Screen.SelectedPlayerIndex ?? PlayerIndex.One);
+        }
+
+        public void CrashGame(Exception e)
+        {
+            Console.Error.WriteLine(e);
+            Environment.ExitCode = 1;
+            Exit();
+        }
+
+        protected override void Update(GameTime gameTime)
+        {
+            _input.Update();
+            NetworkSession session = CurrentNetworkSession;
+            if (session != null)
+            {
+                SendNetworkUpdates(session, gameTime);
+                session.Update();
+                ReceiveMessages();
+            }
+            if (!PauseDuringGuide || !Guide.IsVisible)
+            {
+                ScreenManager.ProcessInput(_input, gameTime);
+                ScreenManager.Update(this, gameTime);
+            }
+            base.Update(gameTime);
+        }
+
+        void ReceiveMessages()
+        {
+            if (_packetReader == null)
+                _packetReader = new PacketReader();
+            for (int i = 0; CurrentNetworkSession != null && i < CurrentNetworkSession.LocalGamers.Count; i++)
+            {
+                LocalNetworkGamer gamer = CurrentNetworkSession.LocalGamers[i];
+                while (CurrentNetworkSession != null && gamer.IsDataAvailable)
+                {
+                    NetworkGamer sender;
+                    gamer.ReceiveData(_packetReader, out sender);
+                    OnMessage(Message.Receive(_packetReader, sender));
+                }
+            }
+        }
+
+        protected override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice.Clear(Color.Black);
+            ScreenManager.Draw(GraphicsDevice, _spriteBatch, gameTime);
+            Rectangle screen = GraphicsDevice.Viewport.Bounds, safe = GraphicsDevice.Viewport.TitleSafeArea;
+            _spriteBatch.Begin(SpriteSortMode.Deferred, Brightness > 0 ? BlendState.Additive : BlendState.AlphaBlend);
+            if (Brightness != 0)
+                _spriteBatch.Draw(DummyTexture, screen, Brightness > 0 ? new Color(1f, 1f, 1f, Brightness) : Color.Black * -Brightness);
+            if (ShowTitleSafeArea)
+            {
+                _spriteBatch.Draw(DummyTexture, new Rectangle(safe.Left, safe.Top, safe.Width, 2), Color.Red);
+                _spriteBatch.Draw(DummyTexture, new Rectangle(safe.Left, safe.Bottom - 2, safe.Width, 2), Color.Red);
+                _spriteBatch.Draw(DummyTexture, new Rectangle(safe.Left, safe.Top, 2, safe.Height), Color.Red);
+                _spriteBatch.Draw(DummyTexture, new Rectangle(safe.Right - 2, safe.Top, 2, safe.Height), Color.Red);
+            }
+            _spriteBatch.End();
+            base.Draw(gameTime);
+        }
+
+        public void LeaveGame()
+        {
+            NetworkSession session = CurrentNetworkSession;
+            CurrentNetworkSession = null;
+            if (session != null)
+                session.Dispose();
+        }
+
+        public void HostGame(NetworkSessionType sessionType, NetworkSessionProperties properties, IList<SignedInGamer> gamers, int maxPlayers, bool hostMigration, bool joinInProgress, SuccessCallback callback)
+        {
+            OpenSession(delegate { return NetworkSession.Create(sessionType, gamers, maxPlayers, 0, properties); }, callback);
+        }
+
+        public void JoinGame(AvailableNetworkSession session, SuccessCallback callback)
+        {
+            OpenSession(delegate { return NetworkSession.Join(session); }, callback);
+        }
+
+        public void JoinInvitedGame(IList<SignedInGamer> gamers, SuccessCallback callback)
+        {
+            OpenSession(delegate { return NetworkSession.JoinInvited(gamers); }, callback);
+        }
+
+        void OpenSession(Func<NetworkSession> open, SuccessCallback callback)
+        {
+            NetworkSession session = null;
+            try
+            {
+                session = open();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+            }
+            if (session != null)
+            {
+                session.GamerJoined += delegate(object sender, GamerJoinedEventArgs e) { OnGamerJoined(e.Gamer); };
+                session.GamerLeft += delegate(object sender, GamerLeftEventArgs e) { OnGamerLeft(e.Gamer); };
+                session.SessionEnded += delegate(object sender, NetworkSessionEndedEventArgs e) { OnSessionEnded(e.EndReason); };
+                CurrentNetworkSession = session;
+            }
+            if (callback != null)
+                callback(session != null);
+        }
+
+        protected virtual void OnGamerJoined(NetworkGamer gamer) { }
+        protected virtual void OnGamerLeft(NetworkGamer gamer) { }
+        protected virtual void SendNetworkUpdates(NetworkSession session, GameTime gameTime) { }
+        protected virtual void OnMessage(Message message) { }
+        protected virtual void OnPlayerSignedOut(SignedInGamer gamer) { }
+        public virtual void OnSessionEnded(NetworkSessionEndReason reason) { }
     }
 }

@@ -1,5 +1,4 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.Drawing.ControllerImages: only what the game calls.
-using System;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
@@ -7,7 +6,11 @@ namespace DRARAVAN.Drawing
 {
     public class ControllerImages
     {
-        public static Texture2D B { get; }
-        public static void Load(ContentManager content) { throw new NotImplementedException(); }
+        public static Texture2D B { get; private set; }
+
+        public static void Load(ContentManager content)
+        {
+            B = content.Load<Texture2D>(@"ControllerImages\B");
+        }
     }
 }

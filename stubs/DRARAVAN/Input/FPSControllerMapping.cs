@@ -1,5 +1,4 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.Input.FPSControllerMapping: only what the game calls.
-using System;
 using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.Input
@@ -7,9 +6,15 @@ namespace DRARAVAN.Input
     public class FPSControllerMapping
     {
         public bool InvertY { get; set; }
-        public float Sensitivity { get; set; }
+        public float Sensitivity { get; set; } = 1;
         public Vector2 Aiming { get; set; }
-        public Vector2 Movement { get; }
-        public virtual void ProcessInput(GameController controller) { throw new NotImplementedException(); }
+        public Vector2 Movement { get; private set; }
+
+        public virtual void ProcessInput(GameController controller)
+        {
+            Movement = controller.CurrentState.ThumbSticks.Left;
+            Vector2 look = controller.CurrentState.ThumbSticks.Right * Sensitivity;
+            Aiming = InvertY ? new Vector2(look.X, -look.Y) : look;
+        }
     }
 }

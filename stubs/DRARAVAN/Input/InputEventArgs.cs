@@ -3,6 +3,11 @@ namespace DRARAVAN.Input
 {
     public class InputEventArgs : System.EventArgs
     {
+        internal InputEventArgs(InputManager inputManager)
+        {
+            InputManager = inputManager;
+        }
+
         public InputManager InputManager { get; }
     }
 }

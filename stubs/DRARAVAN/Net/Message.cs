@@ -15,5 +15,6 @@ namespace DRARAVAN.Net
         protected static T GetSendInstance<T>() where T : Message { throw new NotImplementedException(); }
         protected void DoSend(LocalNetworkGamer sender) { throw new NotImplementedException(); }
         protected void DoSend(LocalNetworkGamer sender, NetworkGamer recipient) { throw new NotImplementedException(); }
+        internal static Message Receive(BinaryReader reader, NetworkGamer sender) { throw new NotImplementedException(); }
     }
 }

@@ -5,9 +5,18 @@ namespace DRARAVAN.Drawing.UI
 {
     public class MenuItemElement
     {
+        internal readonly string Text;
+
+        internal MenuItemElement(string text, string description, object tag)
+        {
+            Text = text;
+            Description = description;
+            Tag = tag;
+        }
+
         public object Tag { get; }
         public string Description { get; }
-        public bool Visible { get; set; }
+        public bool Visible { get; set; } = true;
         public Color? TextColor { get; set; }
     }
 }

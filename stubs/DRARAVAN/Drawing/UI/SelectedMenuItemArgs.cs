@@ -3,6 +3,11 @@ namespace DRARAVAN.Drawing.UI
 {
     public class SelectedMenuItemArgs : System.EventArgs
     {
+        internal SelectedMenuItemArgs(MenuItemElement menuItem)
+        {
+            MenuItem = menuItem;
+        }
+
         public MenuItemElement MenuItem { get; }
     }
 }

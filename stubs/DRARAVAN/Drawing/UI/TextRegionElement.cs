@@ -1,5 +1,4 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.Drawing.UI.TextRegionElement: only what the game calls.
-using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -7,12 +6,29 @@ namespace DRARAVAN.Drawing.UI
 {
     public class TextRegionElement
     {
-        public TextRegionElement(SpriteFont font) { throw new NotImplementedException(); }
+        SpriteFont _font;
+
+        public TextRegionElement(SpriteFont font)
+        {
+            _font = font;
+        }
+
         public Vector2 Location { get; set; }
         public Vector2 Size { get; set; }
-        public Color Color { get; set; }
+        public Color Color { get; set; } = Color.White;
         public int OutlineWidth { get; set; }
         public string Text { get; set; }
-        public void Draw(GraphicsDevice device, SpriteBatch spriteBatch, GameTime gameTime, bool selected) { throw new NotImplementedException(); }
+
+        public void Draw(GraphicsDevice device, SpriteBatch spriteBatch, GameTime gameTime, bool selected)
+        {
+            Vector2 position = Location;
+            foreach (string line in DrawingTools.WrapText(_font, Text, Size.X))
+            {
+                if (position.Y + _font.LineSpacing > Location.Y + Size.Y)
+                    break;
+                DrawingTools.DrawOutlinedText(spriteBatch, _font, line, position, Color, Color.Black, OutlineWidth);
+                position.Y += _font.LineSpacing;
+            }
+        }
     }
 }
