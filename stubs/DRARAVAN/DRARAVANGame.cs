@@ -13,10 +13,9 @@ namespace DRARAVAN
 {
     public class DRARAVANGame : Game
     {
-        GraphicsDeviceManager _graphics;
         SpriteBatch _spriteBatch;
         InputManager _input = new InputManager();
-        PacketReader _packetReader;
+        PacketReader _packetReader = new PacketReader();
 
         public static DRARAVANGame Instance { get; private set; }
 
@@ -24,10 +23,10 @@ namespace DRARAVAN
         {
             Instance = this;
             Version = version;
-            _graphics = new GraphicsDeviceManager(this);
-            _graphics.PreferredBackBufferWidth = 1280;
-            _graphics.PreferredBackBufferHeight = 720;
-            _graphics.PreferMultiSampling = preferMultiSampling;
+            GraphicsDeviceManager graphics = new GraphicsDeviceManager(this);
+            graphics.PreferredBackBufferWidth = 1280;
+            graphics.PreferredBackBufferHeight = 720;
+            graphics.PreferMultiSampling = preferMultiSampling;
             Content.RootDirectory = "Content";
             ScreenManager = new ScreenGroup(false);
         }
@@ -97,8 +96,6 @@ namespace DRARAVAN
 
         void ReceiveMessages()
         {
-            if (_packetReader == null)
-                _packetReader = new PacketReader();
             for (int i = 0; CurrentNetworkSession != null && i < CurrentNetworkSession.LocalGamers.Count; i++)
             {
                 LocalNetworkGamer gamer = CurrentNetworkSession.LocalGamers[i];
