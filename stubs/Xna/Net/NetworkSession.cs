@@ -119,6 +119,11 @@ namespace Microsoft.Xna.Framework.Net
         }
 
         // Raises the queued GamerJoined / GamerLeft / SessionEnded events, as XNA did.
+        public static NetworkSession JoinInvited(IEnumerable<SignedInGamer> localGamers)
+        {
+            throw new NotImplementedException();
+        }
+
         public void Update()
         {
             Action[] events;
