@@ -6,12 +6,29 @@ namespace DRARAVAN.Drawing
 {
     public class BasicPhysics : DRARAVAN.Drawing.Physics
     {
-        public BasicPhysics(Entity owner) : base(owner) { throw new NotImplementedException(); }
-        public static Vector3 Gravity { get; }
+        public BasicPhysics(Entity owner) : base(owner) { }
+
+        public static Vector3 Gravity { get; } = new Vector3(0, -9.8f, 0);
         public Vector3 WorldAcceleration { get; set; }
         public Vector3 WorldVelocity { get; set; }
-        public Vector3 LocalVelocity { get; set; }
-        public void Reflect(Vector3 normal, float elasticity) { throw new NotImplementedException(); }
-        public virtual void Move(TimeSpan dt) { throw new NotImplementedException(); }
+
+        // Velocity in the owner's frame (its LocalRotation), e.g. Forward for a bullet.
+        public Vector3 LocalVelocity
+        {
+            get { return Vector3.Transform(WorldVelocity, Quaternion.Conjugate(_owner.LocalRotation)); }
+            set { WorldVelocity = Vector3.Transform(value, _owner.LocalRotation); }
+        }
+
+        public void Reflect(Vector3 normal, float elasticity)
+        {
+            WorldVelocity -= (1 + elasticity) * Vector3.Dot(WorldVelocity, normal) * normal;
+        }
+
+        public override void Move(TimeSpan dt)
+        {
+            float s = (float)dt.TotalSeconds;
+            WorldVelocity += WorldAcceleration * s;
+            _owner.LocalPosition += WorldVelocity * s;
+        }
     }
 }

@@ -5,6 +5,16 @@ namespace DRARAVAN.Drawing
 {
     public class Physics
     {
-        public Physics(Entity owner) { throw new NotImplementedException(); }
+        protected readonly Entity _owner;
+
+        public Physics(Entity owner)
+        {
+            _owner = owner;
+        }
+
+        // Called by the owning Entity once per update with the frame's elapsed time.
+        public virtual void Move(TimeSpan dt)
+        {
+        }
     }
 }
