@@ -24,11 +24,12 @@ namespace DRARAVAN.Drawing
             WorldVelocity -= (1 + elasticity) * Vector3.Dot(WorldVelocity, normal) * normal;
         }
 
+        // Moves with the velocity the collision code left, then accelerates (resting contacts stay put).
         public override void Move(TimeSpan dt)
         {
             float s = (float)dt.TotalSeconds;
-            WorldVelocity += WorldAcceleration * s;
             _owner.LocalPosition += WorldVelocity * s;
+            WorldVelocity += WorldAcceleration * s;
         }
     }
 }

@@ -59,14 +59,14 @@ namespace DRARAVAN.Drawing.Collision
                 if (!w.Bounds.Intersects(box))
                     continue;
                 Triangle3D u = new Triangle3D(ellipsoid.ToUnit(w.A), ellipsoid.ToUnit(w.B), ellipsoid.ToUnit(w.C));
-                Plane up = u.GetPlane();
+                Plane plane = u.GetPlane();
                 Vector3 q = u.ClosestPoint(Vector3.Zero);
                 float dist = q.Length();
                 if (dist >= 1)
                     continue;
-                Vector3 g = (dist > 1e-6f ? -q / dist : up.Normal) / ellipsoid.Radii;
+                Vector3 g = (dist > 1e-6f ? -q / dist : plane.Normal) / ellipsoid.Radii;
                 ContactPoint c = new ContactPoint((1 - dist) / g.Length(), Vector3.Normalize(ellipsoid.FromUnitDirection(g)));
-                if (Vector3.DistanceSquared(q, -up.D * up.Normal) < 1e-8f)
+                if (Vector3.DistanceSquared(q, -plane.D * plane.Normal) < 1e-8f)
                 {
                     _faces.Add(w.GetPlane());
                     contacts.Add(c);
