@@ -6,6 +6,18 @@ namespace DRARAVAN.Collections
 {
     public class ArrayTools
     {
-        public static void Randomize<T>(IList<T> list) { throw new NotImplementedException(); }
+        static Random _random = new Random();
+
+        // Fisher-Yates shuffle in place.
+        public static void Randomize<T>(IList<T> list)
+        {
+            for (int i = list.Count - 1; i > 0; i--)
+            {
+                int j = _random.Next(i + 1);
+                T item = list[i];
+                list[i] = list[j];
+                list[j] = item;
+            }
+        }
     }
 }

@@ -1,14 +1,36 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.Drawing.CameraView: only what the game calls.
-using System;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace DRARAVAN.Drawing
 {
     public class CameraView : DRARAVAN.Drawing.View
     {
-        public CameraView(RenderTarget2D target, Camera camera) : base(target) { throw new NotImplementedException(); }
-        public CameraView(RenderTarget2D target, Camera camera, FilterCallback<Entity> filter) : base(target) { throw new NotImplementedException(); }
+        FilterCallback<Entity> _filter;
+
+        public CameraView(RenderTarget2D target, Camera camera) : this(target, camera, null)
+        {
+        }
+
+        public CameraView(RenderTarget2D target, Camera camera, FilterCallback<Entity> filter) : base(target)
+        {
+            Camera = camera;
+            _filter = filter;
+        }
+
         public Camera Camera { get; set; }
-        public static bool FilterDistortions(Entity e) { throw new NotImplementedException(); }
+
+        public static bool FilterDistortions(Entity e)
+        {
+            return !(e is IScreenDistortion);
+        }
+
+        // Draws the scene the camera is in.
+        protected override void OnDraw(GraphicsDevice device, GameTime gameTime)
+        {
+            Scene scene = Camera == null ? null : Camera.Scene;
+            if (scene != null)
+                scene.Draw(device, gameTime, Camera.View, Camera.GetProjection(device), _filter);
+        }
     }
 }

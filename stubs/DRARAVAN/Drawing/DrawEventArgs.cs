@@ -6,6 +6,7 @@ namespace DRARAVAN.Drawing
 {
     public class DrawEventArgs : System.EventArgs
     {
+        public DrawEventArgs(GraphicsDevice device, GameTime gameTime) { Device = device; GameTime = gameTime; }
         public GraphicsDevice Device { get; }
         public GameTime GameTime { get; }
     }

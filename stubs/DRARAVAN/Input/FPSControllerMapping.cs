@@ -10,6 +10,7 @@ namespace DRARAVAN.Input
         public float Sensitivity { get; set; }
         public Vector2 Aiming { get; set; }
         public Vector2 Movement { get; }
+        public Trigger Jump;
         public virtual void ProcessInput(GameController controller) { throw new NotImplementedException(); }
     }
 }

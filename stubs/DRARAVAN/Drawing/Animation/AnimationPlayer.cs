@@ -1,10 +1,12 @@
 // Replacement for the DRARAVAN engine's DRARAVAN.Drawing.Animation.AnimationPlayer: only what the game calls.
 using System;
+using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.Drawing.Animation
 {
     public class AnimationPlayer
     {
+        public AnimationPlayer(string name, AnimationClip clip) { throw new NotImplementedException(); }
         public string Name { get; }
         public float Speed { get; set; }
         public TimeSpan Duration { get; }
@@ -14,5 +16,7 @@ namespace DRARAVAN.Drawing.Animation
         public bool Finished { get; }
         public float Progress { get; set; }
         public void Pause() { throw new NotImplementedException(); }
+        public void Update(TimeSpan elapsed) { throw new NotImplementedException(); }
+        public bool TryGetBoneTransform(string boneName, out Matrix transform) { throw new NotImplementedException(); }
     }
 }

@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 
 namespace DRARAVAN.Drawing.Lights
 {
+    // A light in the scene graph; Scene.Lights lists the visible ones each frame.
     public class Light : DRARAVAN.Drawing.Entity
     {
         public Color LightColor { get; set; }
