@@ -1,31 +1,71 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using DRARAVAN.AvatarLaserWars2;
+using DRARAVAN.AvatarLaserWars2.UI;
+using DRARAVAN.Drawing.UI;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("AvatarLaserWars2.Tests.CollectionsByName", "AvatarLaserWars2.Tests")]
 
 namespace AvatarLaserWars2.Tests
 {
-    /// <summary>Starts the game once, as Program does, on its own thread; keys reach it as SDL key events.</summary>
-    public class GameFixture : IDisposable
+    /// <summary>Starts the game once for all tests, as Program does, on its own thread; keys reach it as SDL key events.</summary>
+    public class GameFixture
     {
+        static readonly Lazy<GameFixture> _shared = new Lazy<GameFixture>(() => new GameFixture());
+        public static GameFixture Shared { get { return _shared.Value; } }
+
         public AvatarLaserWars2Game Game;
-        private Thread _thread;
+        public Thread GameThread;
+        public TimeSpan LoadScreenShownFor;
+        int _frames;
 
         public GameFixture()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory("alw2").FullName);
-            _thread = new Thread(() =>
+            GameThread = new Thread(() =>
             {
                 Game = new AvatarLaserWars2Game();
                 Game.Run();
             }, 16 << 20);
-            _thread.IsBackground = true;
-            _thread.Start();
-            WaitFor(() => Game != null && Game.FrontEnd != null && Game.ScreenManager.CurrentScreen == Game.FrontEnd, 120);
+            GameThread.IsBackground = true;
+            GameThread.Start();
+            WaitFor(() => Game != null && Game.ScreenManager != null && Game.ScreenManager.CurrentScreen is LoadScreen, 60);
+            Stopwatch shown = Stopwatch.StartNew();
+            WaitFor(() => Game.ScreenManager.CurrentScreen == Game.FrontEnd, 120);
+            LoadScreenShownFor = shown.Elapsed;
+            Game.FrontEnd.Updating += delegate { Interlocked.Increment(ref _frames); };
+        }
+
+        public Screen Top { get { return Game.FrontEnd._uiGroup.CurrentScreen; } }
+
+        /// <summary>Backs out with B until the main menu shows, pressing Start on the title screen.</summary>
+        public MainMenu ToMainMenu()
+        {
+            for (int i = 0; i < 10 && !(Top is MainMenu); i++)
+                Press(Top is StartScreen ? Keys.Enter : Keys.Back);
+            WaitFor(() => Top is MainMenu);
+            return (MainMenu)Top;
+        }
+
+        /// <summary>Moves the menu's focus to the item with this tag with the D-pad and selects it with A.</summary>
+        public void Choose(MenuScreen menu, object tag)
+        {
+            FieldInfo selected = typeof(MenuScreen).GetField("_selected", BindingFlags.NonPublic | BindingFlags.Instance);
+            IList<MenuItemElement> items = (IList<MenuItemElement>)typeof(MenuScreen).GetField("_items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+            for (int i = 0; i < items.Count && !items[(int)selected.GetValue(menu)].Tag.Equals(tag); i++)
+                Press(Keys.K);
+            Assert.Equal(tag, items[(int)selected.GetValue(menu)].Tag);
+            Press(Keys.Space);
         }
 
         public void WaitFor(Func<bool> condition, double seconds = 20)
@@ -38,12 +78,19 @@ namespace AvatarLaserWars2.Tests
             }
         }
 
+        /// <summary>Holds the key down for two frames, then lets it go for two.</summary>
         public void Press(Keys key)
         {
             Send(0x300, key);
-            Thread.Sleep(150);
+            Frames(2);
             Send(0x301, key);
-            Thread.Sleep(150);
+            Frames(2);
+        }
+
+        public void Frames(int count)
+        {
+            int end = _frames + count;
+            WaitFor(() => _frames >= end || !GameThread.IsAlive);
         }
 
         [DllImport("libSDL2-2.0.so.0")]
@@ -69,13 +116,14 @@ namespace AvatarLaserWars2.Tests
             SDL_PushEvent(e);
         }
 
-        public void Dispose()
-        {
-            Game.Exit();
-            _thread.Join(5000);
-        }
     }
 
-    [CollectionDefinition("Game")]
-    public class GameCollection : ICollectionFixture<GameFixture> { }
+    /// <summary>Runs the collections by name, so that "Zz Exit", which quits the game, runs last.</summary>
+    public class CollectionsByName : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
+        }
+    }
 }

@@ -10,10 +10,13 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         public static bool SimulateTrialMode { get; set; } = true;
         public static bool IsTrialMode { get { return SimulateTrialMode; } }
-        public static bool IsVisible { get; }
+        static DateTime _marketplaceClosesAt;
+
+        // the marketplace shows for a moment and closes with nothing bought
+        public static bool IsVisible { get { return DateTime.UtcNow < _marketplaceClosesAt; } }
         public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { }
         public static void ShowSignIn(int paneCount, bool onlineOnly) { }
-        public static void ShowMarketplace(PlayerIndex player) { }
+        public static void ShowMarketplace(PlayerIndex player) { _marketplaceClosesAt = DateTime.UtcNow.AddSeconds(1); }
 
         public static IAsyncResult BeginShowKeyboardInput(PlayerIndex player, string title, string description, string defaultText, AsyncCallback callback, object state)
         {
