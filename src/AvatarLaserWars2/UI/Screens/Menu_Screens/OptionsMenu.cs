@@ -64,6 +64,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             // add the menus. 
             this.AddMenuItem("Controls", "View and Adjust Game Controls.", OptionsMenuItems.Controls);
             this.AddMenuItem("Settings", "Adjust game options such as volume and brightness.", OptionsMenuItems.Settings);
+            this.AddMenuItem("Credits", "View the game's credits.", OptionsMenuItems.Credits);
             this.AddMenuItem("Back", "Return To The Main Menu.", OptionsMenuItems.MainMenu);
 
             // create the controller screen
