@@ -77,6 +77,7 @@ namespace DRARAVAN
 
         protected override void Update(GameTime gameTime)
         {
+            GraphicsResourceReleaser.Update(GraphicsDevice);
             _input.Update();
             NetworkSession session = CurrentNetworkSession;
             if (session != null)

@@ -43,18 +43,41 @@ namespace AvatarLaserWars2.Tests
             Stopwatch shown = Stopwatch.StartNew();
             WaitFor(() => Game.ScreenManager.CurrentScreen == Game.FrontEnd, 120);
             LoadScreenShownFor = shown.Elapsed;
-            Game.FrontEnd.Updating += delegate { Interlocked.Increment(ref _frames); };
+            Game.ScreenManager.Updating += delegate { Interlocked.Increment(ref _frames); };
         }
 
         public Screen Top { get { return Game.FrontEnd._uiGroup.CurrentScreen; } }
+        public Screen GameTop { get { GameScreen screen = Game.GameScreen; return screen == null ? null : screen._uiGroup.CurrentScreen; } }
 
-        /// <summary>Backs out with B until the main menu shows, pressing Start on the title screen.</summary>
+        /// <summary>Leaves a match through the pause menu, then backs out with B until the main menu shows, pressing Start on the title screen.</summary>
         public MainMenu ToMainMenu()
         {
+            for (int i = 0; i < 10 && Game.GameScreen != null; i++)
+            {
+                if (GameTop != null && GameTop.GetType().Name == "InGameMenu")
+                    Choose((MenuScreen)GameTop, InGameMenuItems.Quit);
+                else
+                    Press(GameTop is InGameHUD || GameTop is SummaryScreen ? Keys.Enter : Keys.Back);
+            }
+            WaitFor(() => Game.GameScreen == null);
             for (int i = 0; i < 10 && !(Top is MainMenu); i++)
                 Press(Top is StartScreen ? Keys.Enter : Keys.Back);
             WaitFor(() => Top is MainMenu);
             return (MainMenu)Top;
+        }
+
+        /// <summary>Starts Practice from the main menu if no match is on, closes what covers the arena and spawns.</summary>
+        public InGameHUD ToArena()
+        {
+            if (Game.GameScreen == null)
+            {
+                Choose(ToMainMenu(), MainMenuItems.PlayLocally);
+                WaitFor(() => GameTop is SummaryScreen);
+            }
+            for (int i = 0; i < 10 && !(GameTop is InGameHUD && Game.CurrentGameState == GameState.Playing); i++)
+                Press(GameTop is SummaryScreen ? Keys.Space : Keys.Back);
+            WaitFor(() => GameTop is InGameHUD && Game.CurrentGameState == GameState.Playing);
+            return (InGameHUD)GameTop;
         }
 
         /// <summary>Moves the menu's focus to the item with this tag with the D-pad and selects it with A.</summary>
