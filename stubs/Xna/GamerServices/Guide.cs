@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Microsoft.Xna.Framework.GamerServices
 {
     // Billing stand-in: the game is unpaid (trial) unless a test sets SimulateTrialMode = false.
-    // Dialogs show nothing and finish at once with their default answer.
+    // Dialogs finish at once with their default answer; a message box is written to the console.
     public class Guide
     {
         public static bool SimulateTrialMode { get; set; } = true;
@@ -16,7 +16,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static bool IsVisible { get { return DateTime.UtcNow < _marketplaceClosesAt; } }
         public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { }
         public static void ShowSignIn(int paneCount, bool onlineOnly) { }
-        public static void ShowMarketplace(PlayerIndex player) { _marketplaceClosesAt = DateTime.UtcNow.AddSeconds(1); }
+        public static void ShowMarketplace(PlayerIndex player) { _marketplaceClosesAt = DateTime.UtcNow.AddSeconds(3); }
 
         public static IAsyncResult BeginShowKeyboardInput(PlayerIndex player, string title, string description, string defaultText, AsyncCallback callback, object state)
         {
@@ -30,6 +30,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
         {
+            Console.WriteLine(title + ": " + text);
             return CompletedResult.Run(callback, state, focusButton);
         }
     }

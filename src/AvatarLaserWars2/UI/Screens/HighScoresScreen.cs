@@ -70,7 +70,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             float[] measurmentSizes = new float[3];
             float xStart = 0;
             xStart += measurmentSizes[0] = _UIFont.MeasureString("Rank ").X;
-            xStart += measurmentSizes[1] = _UIFont.MeasureString("XXXXXXXXXXXXXXXXXXXX ").X;
+            measurmentSizes[1] = xStart += _UIFont.MeasureString("XXXXXXXXXXXXXXXXXXXX ").X;
             xStart += measurmentSizes[2] = _UIFont.MeasureString("999 ").X;
             float xPos = (viewport.Width - xStart) / 2;
 
