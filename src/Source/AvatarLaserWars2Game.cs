@@ -594,7 +594,7 @@ namespace DRARAVAN.AvatarLaserWars2
                     {
                         player.Grenades[i].Explode();
                         player.Grenades.RemoveAt(i);
-                        return;
+                        break;
                     }
                 }
 

@@ -41,6 +41,7 @@ namespace DRARAVAN
         public void StartGamerServices()
         {
             GC.KeepAlive(Gamer.SignedInGamers);
+            SignedInGamer.SignedOut += delegate(object sender, SignedOutEventArgs e) { OnPlayerSignedOut(e.Gamer); };
         }
 
         protected override void LoadContent()
@@ -78,6 +79,7 @@ namespace DRARAVAN
         protected override void Update(GameTime gameTime)
         {
             GraphicsResourceReleaser.Update(GraphicsDevice);
+            Guide.Update();
             _input.Update();
             NetworkSession session = CurrentNetworkSession;
             if (session != null)

@@ -10,13 +10,29 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         public static bool SimulateTrialMode { get; set; } = true;
         public static bool IsTrialMode { get { return SimulateTrialMode; } }
-        static DateTime _marketplaceClosesAt;
+        static DateTime _closesAt;
+        static int _updatesLeft;
 
-        // the marketplace shows for a moment and closes with nothing bought
-        public static bool IsVisible { get { return DateTime.UtcNow < _marketplaceClosesAt; } }
-        public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { }
-        public static void ShowSignIn(int paneCount, bool onlineOnly) { }
-        public static void ShowMarketplace(PlayerIndex player) { _marketplaceClosesAt = DateTime.UtcNow.AddSeconds(1); }
+        // the marketplace and the invite panel show for a moment (a second and ten game updates) and close with nothing bought or sent
+        public static bool IsVisible { get { return DateTime.UtcNow < _closesAt || _updatesLeft > 0; } }
+        public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients) { Show(); }
+        public static void ShowMarketplace(PlayerIndex player) { Show(); }
+
+        static void Show()
+        {
+            _closesAt = DateTime.UtcNow.AddSeconds(1);
+            _updatesLeft = 10;
+        }
+
+        // the game's update pumps the Guide, as XNA's gamer services dispatcher did
+        internal static void Update()
+        {
+            if (_updatesLeft > 0)
+                _updatesLeft--;
+        }
+
+        // signs the local profile back in if it signed out
+        public static void ShowSignIn(int paneCount, bool onlineOnly) { Gamer.SignedInGamers.SignIn(); }
 
         public static IAsyncResult BeginShowKeyboardInput(PlayerIndex player, string title, string description, string defaultText, AsyncCallback callback, object state)
         {

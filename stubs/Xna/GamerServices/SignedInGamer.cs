@@ -7,6 +7,14 @@ namespace Microsoft.Xna.Framework.GamerServices
         public GamerPrivileges Privileges { get; } = new GamerPrivileges();
         public bool IsGuest { get; }
         public GameDefaults GameDefaults { get; } = new GameDefaults();
+        public static event System.EventHandler<SignedOutEventArgs> SignedOut;
+
+        // Not XNA: the profile signs out (a test's hook); the sign-in dialog signs it back in.
+        public void SignOut()
+        {
+            if (SignedInGamers.Remove(this))
+                SignedOut?.Invoke(null, new SignedOutEventArgs(this));
+        }
 
         // no friends
         public FriendCollection GetFriends()

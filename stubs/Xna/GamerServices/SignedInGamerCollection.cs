@@ -5,10 +5,25 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public class SignedInGamerCollection : Microsoft.Xna.Framework.GamerServices.GamerCollection<Microsoft.Xna.Framework.GamerServices.SignedInGamer>
     {
+        readonly SignedInGamer _profile = new SignedInGamer { PlayerIndex = PlayerIndex.One, Gamertag = Environment.UserName };
+
         // the OS user, signed in on PlayerIndex.One
         public SignedInGamerCollection()
         {
-            Items.Add(new SignedInGamer { PlayerIndex = PlayerIndex.One, Gamertag = Environment.UserName });
+            SignIn();
+        }
+
+        internal void SignIn()
+        {
+            lock (Items)
+                if (!Items.Contains(_profile))
+                    Items.Add(_profile);
+        }
+
+        internal bool Remove(SignedInGamer gamer)
+        {
+            lock (Items)
+                return Items.Remove(gamer);
         }
 
         public SignedInGamer this[PlayerIndex index]

@@ -5,6 +5,11 @@ namespace Microsoft.Xna.Framework.Net
 {
     public class InviteAcceptedEventArgs : System.EventArgs
     {
+        internal InviteAcceptedEventArgs(SignedInGamer gamer)
+        {
+            Gamer = gamer;
+        }
+
         public SignedInGamer Gamer { get; }
     }
 }

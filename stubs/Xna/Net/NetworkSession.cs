@@ -19,6 +19,7 @@ namespace Microsoft.Xna.Framework.Net
         }
 
         static readonly List<Shared> _open = new List<Shared>();
+        static Shared _invited;
 
         readonly Shared _shared;
         readonly List<NetworkGamer> _all = new List<NetworkGamer>();
@@ -80,8 +81,14 @@ namespace Microsoft.Xna.Framework.Net
 
         public static NetworkSession Create(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, int maxGamers, int privateGamerSlots, NetworkSessionProperties sessionProperties)
         {
+            return Create(sessionType, localGamers.First().Gamertag, maxGamers, sessionProperties);
+        }
+
+        // Not XNA: hosts under any gamertag, e.g. a test's other host.
+        public static NetworkSession Create(NetworkSessionType sessionType, string gamertag, int maxGamers, NetworkSessionProperties sessionProperties)
+        {
             Shared shared = new Shared { Type = sessionType, MaxGamers = maxGamers, Properties = sessionProperties ?? new NetworkSessionProperties() };
-            NetworkSession session = new NetworkSession(shared, localGamers.First().Gamertag);
+            NetworkSession session = new NetworkSession(shared, gamertag);
             lock (_open)
                 _open.Add(shared);
             return session;
@@ -118,12 +125,24 @@ namespace Microsoft.Xna.Framework.Net
             return new NetworkSession(availableSession.Session, gamertag);
         }
 
-        // Raises the queued GamerJoined / GamerLeft / SessionEnded events, as XNA did.
-        public static NetworkSession JoinInvited(IEnumerable<SignedInGamer> localGamers)
+        // Not XNA: the signed-in profile accepts an invite to this session, as the Guide reports it.
+        public static void AcceptInvite(NetworkSession session)
         {
-            throw new NotImplementedException();
+            _invited = session._shared;
+            InviteAccepted?.Invoke(null, new InviteAcceptedEventArgs(Gamer.SignedInGamers[PlayerIndex.One]));
         }
 
+        // Joins the session of the last accepted invite, once.
+        public static NetworkSession JoinInvited(IEnumerable<SignedInGamer> localGamers)
+        {
+            Shared invited = _invited;
+            _invited = null;
+            if (invited == null || invited.Views.Count == 0 || invited.Views.Count >= invited.MaxGamers)
+                throw new InvalidOperationException("The invited session is not available.");
+            return new NetworkSession(invited, localGamers.First().Gamertag);
+        }
+
+        // Raises the queued GamerJoined / GamerLeft / SessionEnded events, as XNA did.
         public void Update()
         {
             Action[] events;
