@@ -40,7 +40,12 @@ namespace DRARAVAN.Drawing
         public Matrix LocalToParent
         {
             get { return Matrix.CreateScale(_scale) * Matrix.CreateFromQuaternion(_rotation) * Matrix.CreateTranslation(_position); }
-            set { value.Decompose(out _scale, out _rotation, out _position); }
+            set
+            {
+                // XNA's Decompose gives NaNs where MonoGame's throws (e.g. CreateWorld with forward along up): keep the position
+                try { value.Decompose(out _scale, out _rotation, out _position); }
+                catch (System.ArithmeticException) { _scale = Vector3.One; _rotation = Quaternion.Identity; _position = value.Translation; }
+            }
         }
 
         public Matrix LocalToWorld
