@@ -957,7 +957,7 @@ namespace DRARAVAN.AvatarLaserWars2
 
                 Player player = message.Sender.Tag as Player;
                 GameScreen.HUD.HitByGun(m.GunFiredFrom);
-                float dam = player.CurrentGun.DamageAmount;
+                float dam = m.GunFiredFrom.DamageAmount;
                 if (m.Headshot)
                 {
                     dam *= 2;
@@ -1013,7 +1013,7 @@ namespace DRARAVAN.AvatarLaserWars2
             {
                 Player player = message.Sender.Tag as Player;
 
-                if (player.Team != LocalPlayer.Team && m.HitFromGamerIDs != null)
+                if (player.Team != LocalPlayer.Team && m.HitFromGamerIDs?.Count > 0)
                 {
                     Byte killedByID = m.HitFromGamerIDs[m.HitFromGamerIDs.Count - 1];
                     bool gotAssist = false;

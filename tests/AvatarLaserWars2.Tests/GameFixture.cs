@@ -110,6 +110,18 @@ namespace AvatarLaserWars2.Tests
             Frames(2);
         }
 
+        public void Hold(Keys key)
+        {
+            Send(0x300, key);
+            Frames(2);
+        }
+
+        public void Release(Keys key)
+        {
+            Send(0x301, key);
+            Frames(2);
+        }
+
         public void Frames(int count)
         {
             int end = _frames + count;

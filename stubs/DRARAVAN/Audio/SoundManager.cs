@@ -9,6 +9,8 @@ namespace DRARAVAN.Audio
     {
         public static SoundManager Instance { get; } = new SoundManager();
         public static AudioListener ActiveListener { get; set; }
+        // Not the engine's: each cue's name as it starts, for whoever listens (tests).
+        public event System.Action<string> CueStarted;
 
         AudioEngine _engine;
         SoundBank _soundBank;
@@ -34,6 +36,7 @@ namespace DRARAVAN.Audio
         public Cue PlayInstance(string cueName)
         {
             Cue cue = _soundBank.GetCue(cueName);
+            CueStarted?.Invoke(cueName);
             if (!_silent)
                 cue.Play();
             return cue;
@@ -42,6 +45,7 @@ namespace DRARAVAN.Audio
         public SoundCue3D PlayInstance(string cueName, AudioEmitter emitter)
         {
             SoundCue3D sound = new SoundCue3D(_soundBank.GetCue(cueName), emitter);
+            CueStarted?.Invoke(cueName);
             if (!_silent)
             {
                 sound.Play(ActiveListener);

@@ -40,7 +40,13 @@ namespace DRARAVAN.Drawing
         public Matrix LocalToParent
         {
             get { return Matrix.CreateScale(_scale) * Matrix.CreateFromQuaternion(_rotation) * Matrix.CreateTranslation(_position); }
-            set { value.Decompose(out _scale, out _rotation, out _position); }
+            set
+            {
+                // A degenerate matrix (CreateWorld facing along its up) keeps the old turn and size, as XNA did not throw.
+                _position = value.Translation;
+                if (!float.IsNaN(value.M11 + value.M12 + value.M13 + value.M21 + value.M22 + value.M23 + value.M31 + value.M32 + value.M33))
+                    value.Decompose(out _scale, out _rotation, out _position);
+            }
         }
 
         public Matrix LocalToWorld

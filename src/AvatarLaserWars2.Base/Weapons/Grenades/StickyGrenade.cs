@@ -155,7 +155,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
         {
             if (Parent != null)
             {
-                if (GrenadePhysics.LocalVelocity.Y > 0.1f || GrenadePhysics.LocalVelocity.X > 0.1f || GrenadePhysics.LocalVelocity.Z > 0.1f)
+                if (GrenadePhysics.LocalVelocity.Length() > 0.1f)
                 {
                     explodingPlane = collsionPlane;
                     LocalPosition = _lastPosition;
