@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using DRARAVAN.AvatarLaserWars2;
 using DRARAVAN.AvatarLaserWars2.UI;
+using DRARAVAN.Drawing;
 using DRARAVAN.Drawing.UI;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -108,6 +109,44 @@ namespace AvatarLaserWars2.Tests
             Frames(2);
             Send(0x301, key);
             Frames(2);
+        }
+
+        public void Hold(Keys key)
+        {
+            Send(0x300, key);
+            Frames(2);
+        }
+
+        public void Release(Keys key)
+        {
+            Send(0x301, key);
+            Frames(2);
+        }
+
+        public void OnGame(Action action)
+        {
+            OnGame(() => { action(); return 0; });
+        }
+
+        /// <summary>Runs the code on the game thread between two updates and hands back its result.</summary>
+        public T OnGame<T>(Func<T> code)
+        {
+            T result = default(T);
+            Exception error = null;
+            bool done = false;
+            EventHandler<UpdateEventArgs> run = null;
+            run = delegate
+            {
+                Game.ScreenManager.Updating -= run;
+                try { result = code(); }
+                catch (Exception e) { error = e; }
+                done = true;
+            };
+            Game.ScreenManager.Updating += run;
+            WaitFor(() => done);
+            if (error != null)
+                throw new Exception("on the game thread", error);
+            return result;
         }
 
         public void Frames(int count)

@@ -28,31 +28,6 @@ namespace AvatarLaserWars2.Tests
             return o.GetType().GetField(name, Any).GetValue(o);
         }
 
-        /// <summary>Runs the code on the game thread between two frames and hands back its result.</summary>
-        public static T OnGame<T>(this GameFixture f, Func<T> code)
-        {
-            T result = default(T);
-            Exception error = null;
-            bool done = false;
-            EventHandler<UpdateEventArgs> run = null;
-            run = delegate
-            {
-                f.Game.ScreenManager.Updating -= run;
-                try { result = code(); } catch (Exception e) { error = e; }
-                done = true;
-            };
-            f.Game.ScreenManager.Updating += run;
-            f.WaitFor(() => done);
-            if (error != null)
-                throw error;
-            return result;
-        }
-
-        public static void OnGame(this GameFixture f, Action code)
-        {
-            f.OnGame(() => { code(); return 0; });
-        }
-
         public static byte[] Snapshot(this GameFixture f)
         {
             MemoryStream stream = new MemoryStream();

@@ -67,10 +67,10 @@ namespace AvatarLaserWars2.Tests
                 F.WaitFor(() => F.GameTop is SummaryScreen);
                 Assert.False(F.Game.MyNetworkGamer.IsHost);
                 Until(() => host.Saw<PlayerExistsMessage>(m => m.RequestResponse));
-                OnGame(() => Hello(host, false));
+                F.OnGame(() => Hello(host, false));
                 F.WaitFor(() => PlayerOf(host) != null);
 
-                OnGame(() => host.Session.Dispose());
+                F.OnGame(() => host.Session.Dispose());
                 F.WaitFor(() => F.Top is DialogScreen);
                 Assert.Null(F.Game.GameScreen);
                 Assert.Contains("disconnected", Description(F.Top));
@@ -83,13 +83,13 @@ namespace AvatarLaserWars2.Tests
             Remote host = Host("Inviter", 2);
             F.ToMainMenu();
             F.WaitFor(() => !Guide.IsVisible);
-            OnGame(() => NetworkSession.AcceptInvite(host.Session));
+            F.OnGame(() => NetworkSession.AcceptInvite(host.Session));
             Assert.True(Guide.IsVisible);
             Assert.Null(F.Game.CurrentNetworkSession);
             Paid(() =>
             {
                 F.ToArena();
-                OnGame(() => NetworkSession.AcceptInvite(host.Session));
+                F.OnGame(() => NetworkSession.AcceptInvite(host.Session));
                 F.WaitFor(() => F.GameTop is SummaryScreen && F.Game.IsOnlineGame);
                 Assert.Contains(F.Game.CurrentNetworkSession.AllGamers, g => g.Gamertag == "Inviter");
 
@@ -108,7 +108,7 @@ namespace AvatarLaserWars2.Tests
             {
                 F.ToMainMenu();
                 Remote host = Host("Oldie", 1);
-                OnGame(() => NetworkSession.AcceptInvite(host.Session));
+                F.OnGame(() => NetworkSession.AcceptInvite(host.Session));
                 F.WaitFor(() => F.Top is DialogScreen);
                 Assert.Contains("different version", Description(F.Top));
                 Assert.Null(F.Game.CurrentNetworkSession);
@@ -161,7 +161,7 @@ namespace AvatarLaserWars2.Tests
                 F.WaitFor(() => F.GameTop is SummaryScreen);
                 Remote foe = Join("Foe"), mate = Join("Mate"), late = Join("Late", false);
                 F.WaitFor(() => PlayerOf(foe) != null && PlayerOf(mate) != null);
-                OnGame(() =>
+                F.OnGame(() =>
                 {
                     host.Session.Update();
                     foreach (NetworkGamer g in host.Session.AllGamers)
@@ -170,18 +170,18 @@ namespace AvatarLaserWars2.Tests
                 });
                 F.WaitFor(() => F.Game.GameMode == GameMode.TeamDeathmatch);
                 Assert.Equal(new[] { Team.Two, Team.One, Team.Two }, new[] { F.Game.LocalPlayer.Team, PlayerOf(foe).Team, PlayerOf(mate).Team });
-                OnGame(() => Hello(late, true));
+                F.OnGame(() => Hello(late, true));
                 F.WaitFor(() => PlayerOf(late) != null);
                 Assert.Equal(Team.One, PlayerOf(late).Team);
 
-                OnGame(() => ShowPlayerOnRadarMessage.Send(foe.Gamer, mate.Gamer.Id));
-                OnGame(() => ShowPlayerOnRadarMessage.Send(mate.Gamer, foe.Gamer.Id));
+                F.OnGame(() => ShowPlayerOnRadarMessage.Send(foe.Gamer, mate.Gamer.Id));
+                F.OnGame(() => ShowPlayerOnRadarMessage.Send(mate.Gamer, foe.Gamer.Id));
                 F.WaitFor(() => PlayerOf(foe).drawUAVlocation);
                 Assert.False(PlayerOf(mate).drawUAVlocation);
 
-                OnGame(() => PlayerTeamMessage.Send(mate.Gamer, Team.One));
+                F.OnGame(() => PlayerTeamMessage.Send(mate.Gamer, Team.One));
                 F.WaitFor(() => PlayerOf(mate).Team == Team.One);
-                OnGame(() => FreeForAllGameMessage.Send(host.Gamer));
+                F.OnGame(() => FreeForAllGameMessage.Send(host.Gamer));
                 F.WaitFor(() => F.Game.GameMode == GameMode.FreeForAll);
                 Assert.Equal(Team.One, F.Game.LocalPlayer.Team);
                 Assert.All(new[] { foe, mate, late }, r => Assert.Equal(Team.Two, PlayerOf(r).Team));
@@ -192,7 +192,7 @@ namespace AvatarLaserWars2.Tests
         public void N10_SigningOutEndsTheMatchAndShowsPressStart()
         {
             F.ToArena();
-            OnGame(() => Screen.CurrentGamer.SignOut());
+            F.OnGame(() => Screen.CurrentGamer.SignOut());
             F.WaitFor(() => F.Top is StartScreen);
             Assert.Null(F.Game.GameScreen);
             Assert.Null(F.Game.CurrentNetworkSession);
@@ -211,12 +211,12 @@ namespace AvatarLaserWars2.Tests
                 ALW2HighScoresManager theirs = new ALW2HighScoresManager();
                 theirs.Scores.Add(new ALW2PlayerStats { GamerTag = "Rival", TotalGamePoints = 12345 });
                 theirs.Scores.Add(new ALW2PlayerStats { GamerTag = "Friend", TotalGamePoints = 777 });
-                OnGame(() => HighScoreMessage.Send(rival.Gamer, theirs));
+                F.OnGame(() => HighScoreMessage.Send(rival.Gamer, theirs));
                 F.WaitFor(() => F.Game.HighScores.Scores.Any(s => s.GamerTag == "Friend"));
-                OnGame(() => PlayerStatsMessage.Send(rival.Gamer, new ALW2PlayerStats { GamerTag = "Rival", TotalGamePoints = 20000 }));
+                F.OnGame(() => PlayerStatsMessage.Send(rival.Gamer, new ALW2PlayerStats { GamerTag = "Rival", TotalGamePoints = 20000 }));
                 F.WaitFor(() => F.Game.HighScores.Scores.Any(s => s.GamerTag == "Rival" && s.TotalGamePoints == 20000));
 
-                OnGame(() => F.Game.GameTimeTimer = new OneShotTimer(TimeSpan.Zero));
+                F.OnGame(() => F.Game.GameTimeTimer = new OneShotTimer(TimeSpan.Zero));
                 Until(() => rival.Saw<PlayerStatsMessage>(m => m.PlayerStats.GamerTag == F.Game.PlayerStats.GamerTag));
             }
             finally
@@ -229,7 +229,7 @@ namespace AvatarLaserWars2.Tests
         void Leave(Remote r)
         {
             Player gone = PlayerOf(r);
-            Grenade spawnPoint = OnGame(() =>
+            Grenade spawnPoint = F.OnGame(() =>
             {
                 Grenade g = Grenade.Create(gone, GrenadeTypes.Spawn);
                 gone.Scene.Children.Add(g);
@@ -243,7 +243,7 @@ namespace AvatarLaserWars2.Tests
         public void Dispose()
         {
             F.ToMainMenu();
-            OnGame(() => _remotes.ForEach(r => r.Session.Dispose()));
+            F.OnGame(() => _remotes.ForEach(r => r.Session.Dispose()));
         }
 
         void Paid(Action body)
@@ -273,13 +273,13 @@ namespace AvatarLaserWars2.Tests
             NetworkSessionType type = F.Game.CurrentNetworkSession.SessionType;
             Remote r = Add(() => NetworkSession.Join(NetworkSession.Find(type, null, null).Single(), gamertag));
             if (hello)
-                OnGame(() => Hello(r, true));
+                F.OnGame(() => Hello(r, true));
             return r;
         }
 
         Remote Add(Func<NetworkSession> open)
         {
-            Remote r = new Remote { Session = OnGame(open) };
+            Remote r = new Remote { Session = F.OnGame(open) };
             _remotes.Add(r);
             return r;
         }
@@ -291,7 +291,7 @@ namespace AvatarLaserWars2.Tests
 
         Player PlayerOf(Remote r)
         {
-            return OnGame(() =>
+            return F.OnGame(() =>
             {
                 NetworkSession session = F.Game.CurrentNetworkSession;
                 NetworkGamer gamer = session == null ? null : session.AllGamers.FirstOrDefault(g => g.Id == r.Gamer.Id);
@@ -304,7 +304,7 @@ namespace AvatarLaserWars2.Tests
         {
             F.WaitFor(() =>
             {
-                OnGame(() =>
+                F.OnGame(() =>
                 {
                     foreach (Remote r in _remotes.Where(r => !r.Session.IsDisposed))
                     {
@@ -322,36 +322,5 @@ namespace AvatarLaserWars2.Tests
             return (string)typeof(DialogScreen).GetField("_description", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
         }
 
-        void OnGame(Action action)
-        {
-            OnGame(() => { action(); return 0; });
-        }
-
-        /// <summary>Runs on the game thread between two updates, as the gamers' own consoles would.</summary>
-        T OnGame<T>(Func<T> action)
-        {
-            T result = default(T);
-            Exception error = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            EventHandler<UpdateEventArgs> run = null;
-            run = delegate
-            {
-                F.Game.ScreenManager.Updating -= run;
-                try
-                {
-                    result = action();
-                }
-                catch (Exception e)
-                {
-                    error = e;
-                }
-                done.Set();
-            };
-            F.Game.ScreenManager.Updating += run;
-            Assert.True(done.Wait(TimeSpan.FromSeconds(20)), "the game thread did not run it");
-            if (error != null)
-                throw new Exception("on the game thread", error);
-            return result;
-        }
     }
 }

@@ -228,41 +228,4 @@ namespace AvatarLaserWars2.Tests
             Assert.True(Me.Visible);
         }
     }
-
-    static class PracticeInput
-    {
-        static readonly MethodInfo _send = typeof(GameFixture).GetMethod("Send", BindingFlags.NonPublic | BindingFlags.Static);
-
-        /// <summary>Holds the key down (for two frames before returning) until Release.</summary>
-        public static void Hold(this GameFixture f, Keys key)
-        {
-            _send.Invoke(null, new object[] { 0x300, key });
-            f.Frames(2);
-        }
-
-        public static void Release(this GameFixture f, Keys key)
-        {
-            _send.Invoke(null, new object[] { 0x301, key });
-            f.Frames(2);
-        }
-
-        /// <summary>Runs the action on the game thread at the start of the next update.</summary>
-        public static void OnGame(this GameFixture f, Action action)
-        {
-            Exception error = null;
-            bool done = false;
-            EventHandler<UpdateEventArgs> handler = null;
-            handler = delegate
-            {
-                f.Game.ScreenManager.Updating -= handler;
-                try { action(); }
-                catch (Exception e) { error = e; }
-                done = true;
-            };
-            f.Game.ScreenManager.Updating += handler;
-            f.WaitFor(() => done);
-            if (error != null)
-                throw error;
-        }
-    }
 }
