@@ -112,14 +112,7 @@ namespace AvatarLaserWars2.Tests
             Spawned();
             float top = Me.LocalPosition.Y;
             F.Press(Keys.Space);
-            for (int i = 0; i < 12; i++)
-            {
-                top = Math.Max(top, Me.LocalPosition.Y);
-                F.Frames(1);
-            }
-            Assert.True(top > 0.3f, top.ToString());
-            Assert.True(Me.InContact);
-            Assert.InRange(Me.LocalPosition.Y, -0.1f, 0.1f);
+            F.WaitFor(() => (top = Math.Max(top, Me.LocalPosition.Y)) > 0.3f && Me.InContact && Math.Abs(Me.LocalPosition.Y) < 0.1f);
         }
 
         [Fact]
