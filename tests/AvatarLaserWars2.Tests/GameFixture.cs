@@ -131,6 +131,8 @@ namespace AvatarLaserWars2.Tests
         /// <summary>Runs the code on the game thread between two updates and hands back its result.</summary>
         public T OnGame<T>(Func<T> code)
         {
+            if (Thread.CurrentThread == GameThread)
+                return code();
             T result = default(T);
             Exception error = null;
             bool done = false;

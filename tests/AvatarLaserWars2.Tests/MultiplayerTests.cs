@@ -137,7 +137,7 @@ namespace AvatarLaserWars2.Tests
                 Leave(_remotes[6]);
                 Remote late = Join("Late");
                 F.WaitFor(() => PlayerOf(late) != null);
-                Assert.Equal(Team.Two, PlayerOf(late).Team);
+                Assert.Equal(Team.Two, F.OnGame(() => PlayerOf(late).Team));
                 foreach (Remote r in new[] { _remotes[5], _remotes[4], late })
                 {
                     Assert.Equal(GameMode.TeamDeathmatch, F.Game.GameMode);
@@ -145,8 +145,7 @@ namespace AvatarLaserWars2.Tests
                 }
                 Until(() => _remotes[0].Saw<FreeForAllGameMessage>(m => true) && F.Game.GameMode == GameMode.FreeForAll);
                 Assert.True(_remotes[0].Saw<BroadcastTextMessage>(m => m.Message == "Game Mode Changed To: Free For All"));
-                Assert.All(_remotes.Take(4), r => Assert.Equal(Team.Two, PlayerOf(r).Team));
-                Assert.Equal(Team.One, F.Game.LocalPlayer.Team);
+                Assert.Equal(new[] { Team.One, Team.Two, Team.Two, Team.Two, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team }.Concat(_remotes.Take(4).Select(r => PlayerOf(r).Team)).ToArray()));
             });
         }
 
@@ -169,10 +168,10 @@ namespace AvatarLaserWars2.Tests
                     TeamAssignmentMessage.Send(host.Gamer, host.Session.AllGamers, true);
                 });
                 F.WaitFor(() => F.Game.GameMode == GameMode.TeamDeathmatch);
-                Assert.Equal(new[] { Team.Two, Team.One, Team.Two }, new[] { F.Game.LocalPlayer.Team, PlayerOf(foe).Team, PlayerOf(mate).Team });
+                Assert.Equal(new[] { Team.Two, Team.One, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team, PlayerOf(foe).Team, PlayerOf(mate).Team }));
                 F.OnGame(() => Hello(late, true));
                 F.WaitFor(() => PlayerOf(late) != null);
-                Assert.Equal(Team.One, PlayerOf(late).Team);
+                Assert.Equal(Team.One, F.OnGame(() => PlayerOf(late).Team));
 
                 F.OnGame(() => ShowPlayerOnRadarMessage.Send(foe.Gamer, mate.Gamer.Id));
                 F.OnGame(() => ShowPlayerOnRadarMessage.Send(mate.Gamer, foe.Gamer.Id));
@@ -183,8 +182,7 @@ namespace AvatarLaserWars2.Tests
                 F.WaitFor(() => PlayerOf(mate).Team == Team.One);
                 F.OnGame(() => FreeForAllGameMessage.Send(host.Gamer));
                 F.WaitFor(() => F.Game.GameMode == GameMode.FreeForAll);
-                Assert.Equal(Team.One, F.Game.LocalPlayer.Team);
-                Assert.All(new[] { foe, mate, late }, r => Assert.Equal(Team.Two, PlayerOf(r).Team));
+                Assert.Equal(new[] { Team.One, Team.Two, Team.Two, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team, PlayerOf(foe).Team, PlayerOf(mate).Team, PlayerOf(late).Team }));
             });
         }
 
