@@ -1,13 +1,14 @@
 namespace DRARAVAN.AvatarLaserWars2
 {
+    // Indexes FrontEndScreen.PromoCodes, which is laid out in PromoCodeIds order.
     public enum PromoCodeTypes
     {
-        ALW2CollectorsEdition = 0,
-        ALW2CollectorsEditionLimited = 1,
-        SpiritHoud = 2,
-        Spike = 3,
-        MJC = 4,
-        Daryl84 = 5,
-        Slayer = 6,
+        ALW2CollectorsEdition = PromoCodeIds.UnlockAll,
+        ALW2CollectorsEditionLimited = PromoCodeIds.AllGrenades,
+        SpiritHoud = PromoCodeIds.Concussion,
+        Spike = PromoCodeIds.Flash,
+        MJC = PromoCodeIds.ECM,
+        Daryl84 = PromoCodeIds.Smoke,
+        Slayer = PromoCodeIds.Spawn,
     }
 }

@@ -8,18 +8,19 @@ using Microsoft.Xna.Framework;
 namespace DRARAVAN.IO.Storage
 {
     // A folder on disk. Files: a compressed flag byte, an HMAC-MD5 of the data under the key, the data.
+    // The folder is the storage device: once opened, it is disconnected when the folder is no longer there.
     public abstract class SaveDevice : GameComponent, System.IDisposable
     {
         internal string _folder;
         internal byte[] _key;
         SuccessCallback _prompt;
+        bool _connected;
 
         protected SaveDevice() : base(DRARAVANGame.Instance) { }
 
         public bool PromptForReselect { get; set; }
 
-        // the folder never goes away, so this never fires
-        public event EventHandler<SaveDeviceEventArgs> DeviceDisconnected { add { } remove { } }
+        public event EventHandler<SaveDeviceEventArgs> DeviceDisconnected;
 
         // answered on the next Update, as the device selector would
         public void PromptForDevice(SuccessCallback callback)
@@ -34,7 +35,13 @@ namespace DRARAVAN.IO.Storage
             {
                 _prompt = null;
                 Directory.CreateDirectory(_folder);
+                _connected = true;
                 prompt(true);
+            }
+            else if (_connected && !Directory.Exists(_folder))
+            {
+                _connected = false;
+                DeviceDisconnected?.Invoke(this, new SaveDeviceEventArgs());
             }
         }
 
@@ -63,6 +70,7 @@ namespace DRARAVAN.IO.Storage
             file[0] = (byte)(compressed ? 1 : 0);
             HMACMD5.HashData(_key, data).CopyTo(file, 1);
             data.CopyTo(file, 17);
+            Directory.CreateDirectory(_folder);
             File.WriteAllBytes(Path.Combine(_folder, fileName), file);
         }
 
