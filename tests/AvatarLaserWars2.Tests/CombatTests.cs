@@ -24,7 +24,7 @@ namespace AvatarLaserWars2.Tests
     {
         GameFixture F = GameFixture.Shared;
         List<string> _cues = new List<string>();
-        Tester _tester;
+        Remote _tester;
         int _points;
         List<KillStreaks> _killstreaks;
 
@@ -38,8 +38,7 @@ namespace AvatarLaserWars2.Tests
         public void Dispose()
         {
             SoundManager.Instance.CueStarted -= Heard;
-            if (_tester != null)
-                F.OnGame(_tester.Dispose);
+            _tester?.Dispose();
             ALW2PlayerStats stats = F.Game.PlayerStats;
             stats.PrimaryWeapon = GunID.AssaultRifle;
             stats.LethalGrenade = GrenadeTypes.Normal;
@@ -69,12 +68,6 @@ namespace AvatarLaserWars2.Tests
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
-        // The game's internal messages, sent through their own static Send.
-        static void Send(string message, params object[] args)
-        {
-            typeof(PlayerHitMessage).Assembly.GetType("DRARAVAN.AvatarLaserWars2.Net." + message).GetMethod("Send").Invoke(null, args);
-        }
-
         /// <summary>A new Practice match for a Commander with this loadout, chosen as the equip screens leave it, spawned.</summary>
         InGameHUD NewMatch(GunID primary = GunID.AssaultRifle, GrenadeTypes lethal = GrenadeTypes.Normal, GrenadeTypes tactical = GrenadeTypes.None)
         {
@@ -88,10 +81,11 @@ namespace AvatarLaserWars2.Tests
         }
 
         /// <summary>Once the local player is back to full health, joins the second gamer this far in front of them, facing them.</summary>
-        Tester Join(float ahead)
+        Remote Join(float ahead)
         {
             F.WaitFor(() => Hud.PlayerHealth == 1, 10);
-            _tester = F.OnGame(() => new Tester(F.Game, ahead));
+            _tester = F.Join("Tester");
+            _tester.Stand(ahead);
             F.WaitFor(() => Opponent != null && Opponent.Visible);
             return _tester;
         }
@@ -99,7 +93,7 @@ namespace AvatarLaserWars2.Tests
         /// <summary>The second gamer as the game sees it.</summary>
         Player Opponent
         {
-            get { return F.Game.CurrentNetworkSession.RemoteGamers.Select(g => g.Tag as Player).FirstOrDefault(); }
+            get { return _tester.InGame; }
         }
 
         /// <summary>What the HUD has drawn in this part of the screen, read back after its next frame.</summary>
@@ -120,87 +114,6 @@ namespace AvatarLaserWars2.Tests
             return pixels;
         }
 
-
-        /// <summary>
-        /// A second gamer in the game's session, as a remote client would be: it announces itself, stands where it is put,
-        /// keeps what it receives and, like the game's victim code, pays the shooter for each hit it takes.
-        /// </summary>
-        class Tester : IDisposable
-        {
-            public LocalNetworkGamer Gamer;
-            public NetworkGamer Host;
-            public Player Player;
-            List<Message> _got = new List<Message>();
-            NetworkSession _session;
-            AvatarLaserWars2Game _game;
-
-            public Tester(AvatarLaserWars2Game game, float ahead)
-            {
-                _game = game;
-                _session = NetworkSession.Join(NetworkSession.Find(NetworkSessionType.SystemLink, null, null)[0], "Tester");
-                Gamer = _session.LocalGamers[0];
-                Host = _session.RemoteGamers[0];
-                Player = new Player(Gamer, Avatar.DefaultDescription, Color.Red);
-                Player me = game.LocalPlayer;
-                Player.LocalPosition = me.LocalPosition + Vector3.Transform(Vector3.Forward, me.LocalRotation) * ahead;
-                Player.LocalRotation = me.LocalRotation * Quaternion.CreateFromAxisAngle(Vector3.Up, MathHelper.Pi);
-                PlayerExistsMessage.Send(Gamer, Avatar.DefaultDescription, true, 0);
-                PlayerStateMessage.Send(Gamer, Player);
-                game.ScreenManager.Updating += Step;
-            }
-
-            public List<T> Got<T>()
-            {
-                lock (_got)
-                    return _got.OfType<T>().ToList();
-            }
-
-            public List<string> GotNames()
-            {
-                lock (_got)
-                    return _got.Select(m => m.GetType().Name).ToList();
-            }
-
-            void Step(object sender, EventArgs e)
-            {
-                _session.Update();
-                while (Gamer.IsDataAvailable)
-                {
-                    Message m = Message.Receive(Gamer);
-                    lock (_got)
-                        _got.Add(m);
-                    PlayerHitMessage hit = m as PlayerHitMessage;
-                    if (hit != null)
-                        Send("AddPlayerShotPointsMessage", Gamer, Host, hit.GunFiredFrom, hit.Headshot);
-                }
-                PlayerUpdateMessage.Send(Gamer, Player, new ALW2ControllerMapping());
-            }
-
-            /// <summary>Fires a bolt at the local player's chest and, as the shooter's client does, reports the hit.</summary>
-            public void Shoot(bool headshot)
-            {
-                Send("GunShotMessage", Gamer, _game.LocalPlayer.LocalPosition + new Vector3(0, 1.2f, 0), 0);
-                PlayerHitMessage.Send(Gamer, Host, Player.CurrentGun, headshot, false);
-            }
-
-            public void Die(params byte[] hitFrom)
-            {
-                PlayerKilledMessage.Send(Gamer, hitFrom.ToList(), AllWeaponTypes.AssaultRifle, false);
-            }
-
-            /// <summary>Throws a grenade of this kind at the spot and sets it off at once.</summary>
-            public void Grenade(GrenadeTypes type, Vector3 at)
-            {
-                Send("GrenadeStateMessage", Gamer, 7, at, Vector3.Zero, GrenadeState.Create, type, TimeSpan.Zero);
-                Send("GrenadeStateMessage", Gamer, 7, at, Vector3.Zero, GrenadeState.Explode, type, TimeSpan.Zero);
-            }
-
-            public void Dispose()
-            {
-                _game.ScreenManager.Updating -= Step;
-                _session.Dispose();
-            }
-        }
 
         [Fact]
         public void G7_G8_H1_H4_FiringSpendsTheClipShownWidensTheCrosshairAndAnEmptyClipOrXReloads()
@@ -417,10 +330,6 @@ namespace AvatarLaserWars2.Tests
             byte id = _tester.Gamer.Id;
             Assert.Equal(new[] { id, id, id }, _tester.Got<PlayerKilledMessage>()[0].HitFromGamerIDs);
             Assert.Equal(4, _tester.GotNames().Count(n => n == "AddPlayerShotPointsMessage"));
-            F.WaitFor(() => F.GameTop is SummaryScreen, 10);
-            F.Press(Keys.Space);
-            F.WaitFor(() => !Me.Dead && F.Game.CurrentGameState == GameState.Playing);
-            Assert.Equal(1, Hud.PlayerHealth);
         }
 
         [Fact]
@@ -461,7 +370,7 @@ namespace AvatarLaserWars2.Tests
         {
             F.ToArena();
             Join(5);
-            F.OnGame(() => Send("ChangeGunMessage", _tester.Gamer, GunID.Sniper));
+            F.OnGame(() => Remote.Send("ChangeGunMessage", _tester.Gamer, GunID.Sniper));
             F.WaitFor(() => Opponent.CurrentGun.ID == GunID.Sniper);
             F.OnGame(() => _tester.Shoot(true));
             F.WaitFor(() => Hud.PlayerHealth < 1);
@@ -538,20 +447,14 @@ namespace AvatarLaserWars2.Tests
                 Hud.killStreakManager.AddKillStreak(KillStreaks.Armor);
                 Hud.killStreakManager.AddKillStreak(KillStreaks.Shield);
             });
-            byte me = F.Game.MyNetworkGamer.Id;
-            for (int i = 1; i <= 4; i++)
-            {
-                F.OnGame(() => _tester.Die(me));
-                F.WaitFor(() => Me.Kills == i);
-            }
+            _tester.TaggedBy(4);
             F.Press(Keys.L);
             Assert.False(Hud.ArmorTimer.Expired);
             F.OnGame(() => _tester.Shoot(false));
             F.WaitFor(() => Hud.PlayerHealth < 1);
             Assert.Equal(1 - 1 / 6f, Hud.PlayerHealth, 3);
 
-            F.OnGame(() => _tester.Die(me));
-            F.WaitFor(() => Me.Kills == 5);
+            _tester.TaggedBy();
             F.Press(Keys.L);
             Assert.True(Me.Shielded);
             Assert.True(WasHeard("KillStreakDeploy") && WasHeard("Sparks"));

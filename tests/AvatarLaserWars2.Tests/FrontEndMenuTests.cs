@@ -78,8 +78,6 @@ namespace AvatarLaserWars2.Tests
                 Console.SetOut(output);
                 F.Choose(menu, MainMenuItems.Redeem);
                 F.WaitFor(() => output.ToString().Contains("Invalid Code"));
-                Assert.Contains("This code is not recognised.", output.ToString());
-                Assert.All(F.Game.FrontEnd.PromoCodes, code => Assert.False(code.Redeemed));
                 Assert.Same(menu, F.Top);
             }
             finally

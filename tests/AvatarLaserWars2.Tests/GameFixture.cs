@@ -6,11 +6,18 @@ using System.Reflection;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
+using DRARAVAN.Avatars;
 using DRARAVAN.AvatarLaserWars2;
+using DRARAVAN.AvatarLaserWars2.Net;
 using DRARAVAN.AvatarLaserWars2.UI;
+using DRARAVAN.AvatarLaserWars2.Weapons;
+using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 using DRARAVAN.Drawing;
 using DRARAVAN.Drawing.UI;
+using DRARAVAN.Net;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -90,6 +97,19 @@ namespace AvatarLaserWars2.Tests
                 Press(Keys.K);
             Assert.Equal(tag, items[(int)selected.GetValue(menu)].Tag);
             Press(Keys.Space);
+        }
+
+        /// <summary>Joins another gamer to the one open session of the game's kind and, unless told not to, says hello as the game itself does and waits for the game to add its player.</summary>
+        public Remote Join(string gamertag, bool hello = true)
+        {
+            NetworkSessionType type = Game.CurrentNetworkSession.SessionType;
+            Remote r = new Remote(this, () => NetworkSession.Join(NetworkSession.Find(type, null, null).Single(), gamertag));
+            if (hello)
+            {
+                r.Hello(true);
+                WaitFor(() => r.InGame != null);
+            }
+            return r;
         }
 
         public void WaitFor(Func<bool> condition, double seconds = 20)
@@ -180,6 +200,145 @@ namespace AvatarLaserWars2.Tests
             SDL_PushEvent(e);
         }
 
+    }
+
+    /// <summary>
+    /// Another gamer in this process, as a remote client's game would be: every frame it reads its own view of the session,
+    /// keeps what the others sent it and, like the game's victim code, pays the shooter for each hit it takes; once it stands
+    /// in the arena, it tells the others where it is every frame.
+    /// </summary>
+    public class Remote : IDisposable
+    {
+        public NetworkSession Session;
+        public Player Player;
+        readonly GameFixture _f;
+        readonly List<Message> _got = new List<Message>();
+
+        public Remote(GameFixture f, Func<NetworkSession> open)
+        {
+            _f = f;
+            Session = f.OnGame(open);
+            f.Game.ScreenManager.Updating += Step;
+        }
+
+        public LocalNetworkGamer Gamer { get { return Session.LocalGamers[0]; } }
+        public NetworkGamer Host { get { return Session.AllGamers.First(g => g.IsHost); } }
+
+        /// <summary>The player the game made for this gamer, if it has one.</summary>
+        public Player InGame
+        {
+            get
+            {
+                return _f.OnGame(() =>
+                {
+                    NetworkSession session = _f.Game.CurrentNetworkSession;
+                    NetworkGamer gamer = session == null ? null : session.AllGamers.FirstOrDefault(g => g.Id == Gamer.Id);
+                    return gamer == null ? null : gamer.Tag as Player;
+                });
+            }
+        }
+
+        public List<T> Got<T>()
+        {
+            lock (_got)
+                return _got.OfType<T>().ToList();
+        }
+
+        public List<string> GotNames()
+        {
+            lock (_got)
+                return _got.Select(m => m.GetType().Name).ToList();
+        }
+
+        public bool Saw<T>(Func<T, bool> match)
+        {
+            return Got<T>().Any(match);
+        }
+
+        // The game's internal messages, sent through their own static Send.
+        public static void Send(string message, params object[] args)
+        {
+            typeof(PlayerHitMessage).Assembly.GetType("DRARAVAN.AvatarLaserWars2.Net." + message).GetMethod("Send").Invoke(null, args);
+        }
+
+        public void Hello(bool requestResponse)
+        {
+            _f.OnGame(() => PlayerExistsMessage.Send(Gamer, Avatar.DefaultDescription, requestResponse, 0.3f));
+        }
+
+        /// <summary>Stands this far in front of the local player, facing them, and says so.</summary>
+        public void Stand(float ahead)
+        {
+            _f.OnGame(() =>
+            {
+                Player me = _f.Game.LocalPlayer;
+                Player player = new Player(Gamer, Avatar.DefaultDescription, Color.Red);
+                player.LocalPosition = me.LocalPosition + Vector3.Transform(Vector3.Forward, me.LocalRotation) * ahead;
+                player.LocalRotation = me.LocalRotation * Quaternion.CreateFromAxisAngle(Vector3.Up, MathHelper.Pi);
+                PlayerStateMessage.Send(Gamer, player);
+                Player = player;
+            });
+        }
+
+        void Step(object sender, EventArgs e)
+        {
+            if (Session.IsDisposed)
+                return;
+            Session.Update();
+            while (Gamer.IsDataAvailable)
+            {
+                Message m = Message.Receive(Gamer);
+                if (m.Sender.IsLocal)
+                    continue;
+                lock (_got)
+                    _got.Add(m);
+                PlayerHitMessage hit = m as PlayerHitMessage;
+                if (hit != null)
+                    Send("AddPlayerShotPointsMessage", Gamer, Host, hit.GunFiredFrom, hit.Headshot);
+            }
+            if (Player != null)
+                PlayerUpdateMessage.Send(Gamer, Player, new ALW2ControllerMapping());
+        }
+
+        /// <summary>Fires a bolt at the local player's chest and, as the shooter's client does, reports the hit.</summary>
+        public void Shoot(bool headshot)
+        {
+            Send("GunShotMessage", Gamer, _f.Game.LocalPlayer.LocalPosition + new Vector3(0, 1.2f, 0), 0);
+            PlayerHitMessage.Send(Gamer, Host, Player.CurrentGun, headshot, false);
+        }
+
+        /// <summary>Reports its own tag, as a victim's game does, with the ids of the gamers who hit it.</summary>
+        public void Die(params byte[] hitFrom)
+        {
+            PlayerKilledMessage.Send(Gamer, hitFrom.ToList(), AllWeaponTypes.AssaultRifle, false);
+        }
+
+        /// <summary>Reports being tagged by the local player, and waits for the game to count each tag.</summary>
+        public void TaggedBy(int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                int kills = _f.Game.LocalPlayer.Kills;
+                _f.OnGame(() => Die(_f.Game.MyNetworkGamer.Id));
+                _f.WaitFor(() => _f.Game.LocalPlayer.Kills == kills + 1);
+            }
+        }
+
+        /// <summary>Throws a grenade of this kind at the spot and sets it off at once.</summary>
+        public void Grenade(GrenadeTypes type, Vector3 at)
+        {
+            Send("GrenadeStateMessage", Gamer, 7, at, Vector3.Zero, GrenadeState.Create, type, TimeSpan.Zero);
+            Send("GrenadeStateMessage", Gamer, 7, at, Vector3.Zero, GrenadeState.Explode, type, TimeSpan.Zero);
+        }
+
+        public void Dispose()
+        {
+            _f.OnGame(() =>
+            {
+                _f.Game.ScreenManager.Updating -= Step;
+                Session.Dispose();
+            });
+        }
     }
 
     /// <summary>Runs the collections by name, so that "Zz Exit", which quits the game, runs last.</summary>

@@ -20,7 +20,7 @@ namespace AvatarLaserWars2.Tests
         {
             F.ToMainMenu();
             byte[] saved = F.Snapshot();
-            NetworkSession rival = null;
+            Remote rival = null;
             try
             {
                 F.Game.PlayerStats.KillstreaksList.Clear();
@@ -28,10 +28,10 @@ namespace AvatarLaserWars2.Tests
                 InGameHUD hud = F.ToArena();
                 KillStreakManager streaks = hud.killStreakManager;
                 Assert.Equal(new[] { KillStreaks.RunFaster, KillStreaks.Armor, KillStreaks.Shield }, streaks.KillStreaksChosen);
-                rival = F.JoinRival();
-                rival.TaggedBy(F, 2);
+                rival = F.Join("Rival");
+                rival.TaggedBy(2);
                 Assert.Equal(new[] { 0, 0, 0 }, streaks.NumberOfKillStreaksEarned);
-                rival.TaggedBy(F, 2);
+                rival.TaggedBy(2);
                 Assert.Equal(new[] { 1, 1, 0 }, streaks.NumberOfKillStreaksEarned);
 
                 // the fourth tag made Armor the next one; up goes on to Run Faster, the only other earned

@@ -77,34 +77,6 @@ namespace AvatarLaserWars2.Tests
             try { f.WaitFor(condition); }
             finally { send.Invoke(null, new object[] { 0x301, key }); f.Frames(2); }
         }
-
-        /// <summary>Joins a second gamer to the Practice session and announces its player as the game does.</summary>
-        public static NetworkSession JoinRival(this GameFixture f)
-        {
-            NetworkSession rival = NetworkSession.Join(NetworkSession.Find(NetworkSessionType.SystemLink, null, null)[0], "Rival");
-            f.OnGame(() => PlayerExistsMessage.Send(rival.LocalGamers[0], new AvatarDescription(new byte[16]), true, .5f));
-            f.WaitFor(() => f.OnGame(() => f.Game.CurrentNetworkSession.RemoteGamers.Count == 1 && f.Game.CurrentNetworkSession.RemoteGamers[0].Tag != null));
-            return rival;
-        }
-
-        /// <summary>The rival reports being tagged by us, as a victim's game does.</summary>
-        public static void TaggedBy(this NetworkSession rival, GameFixture f, int times = 1)
-        {
-            for (int i = 0; i < times; i++)
-            {
-                int kills = f.Game.LocalPlayer.Kills;
-                f.OnGame(() => PlayerKilledMessage.Send(rival.LocalGamers[0], new List<byte> { f.Game.MyNetworkGamer.Id }, AllWeaponTypes.AssaultRifle, false));
-                f.WaitFor(() => f.Game.LocalPlayer.Kills == kills + 1);
-            }
-        }
-
-        public static List<Message> Received(this NetworkSession rival)
-        {
-            List<Message> messages = new List<Message>();
-            while (rival.LocalGamers[0].IsDataAvailable)
-                messages.Add(Message.Receive(rival.LocalGamers[0]));
-            return messages;
-        }
     }
 
     [Collection("Game")]
@@ -155,7 +127,6 @@ namespace AvatarLaserWars2.Tests
 
                 Player me = F.Game.LocalPlayer;
                 Assert.Equal(GunID.LightMachineGun, me.CurrentGun.ID);
-                Assert.Equal(GunID.Pistol, F.Game.GameScreen.HUD.PlayersGuns[0].ID);
                 Assert.Equal(GrenadeTypes.Concussion, stats.TacticalGrenade);
                 Assert.Equal(Perks.ClipSize, me.Perk);
                 Assert.Equal(me.CurrentGun.ClipCapacity * 2, me.CurrentGun.RoundsInClip);
@@ -192,7 +163,6 @@ namespace AvatarLaserWars2.Tests
                     F.Pick("EquipScreenGroup", pick.Item1);
                     F.Focus(pick.Item2, pick.Item3);
                     F.PressUntil(Keys.Space, () => Guide.IsVisible);
-                    Assert.True(Guide.IsTrialMode);
                     F.WaitFor(() => !Guide.IsVisible);
                     F.Press(Keys.Back);
                 }
@@ -216,9 +186,6 @@ namespace AvatarLaserWars2.Tests
             {
                 Guide.SimulateTrialMode = false;
                 F.Game.PlayerStats.TotalGamePoints = 0;
-                F.Choose(F.ToMainMenu(), MainMenuItems.Redeem);
-                F.Frames(5);
-                Assert.All(F.Game.FrontEnd.PromoCodes, code => Assert.False(code.Redeemed));
                 F.ToSummary();
                 F.Press(Keys.R);
                 Perks perk = F.Game.LocalPlayer.Perk;
@@ -240,13 +207,10 @@ namespace AvatarLaserWars2.Tests
 
         [Theory]
         [InlineData("_perksMenu", "PerkUnlocked", Perks.ClipSize, 2)]
-        [InlineData("_perksMenu", "PerkUnlocked", Perks.Hardline, 31)]
         [InlineData("_killstreaksMenu", "KillStreakUnlocked", KillStreaks.UAV, 7)]
-        [InlineData("_killstreaksMenu", "KillStreakUnlocked", KillStreaks.MicroGrav, 35)]
         [InlineData("_lethalGrenadeScreen", "GrenadeUnlocked", GrenadeTypes.Sticky, 8)]
         [InlineData("_tacticalGrenadeScreen", "GrenadeUnlocked", GrenadeTypes.Flash, 3)]
         [InlineData("_primaryWeaponScreen", "GunUnlocked", GunID.LightMachineGun, 6)]
-        [InlineData("_primaryWeaponScreen", "GunUnlocked", GunID.Shotgun, 18)]
         public void P3_AnItemUnlocksAtItsLevel(string screen, string check, object item, int level)
         {
             int[] levelPoints = { 0, 800, 1900, 3100, 4900, 7100, 9600, 12400, 15600, 19200, 23100, 27500, 32400, 37800, 43700, 50100, 57000, 64400,

@@ -24,15 +24,6 @@ namespace AvatarLaserWars2.Tests
         GameFixture F = GameFixture.Shared;
         List<Remote> _remotes = new List<Remote>();
 
-        /// <summary>Another gamer in the same process: its own view of the session and what reached it.</summary>
-        class Remote
-        {
-            public NetworkSession Session;
-            public List<Message> Got = new List<Message>();
-            public LocalNetworkGamer Gamer { get { return Session.LocalGamers[0]; } }
-            public bool Saw<T>(Func<T, bool> match) where T : Message { return Got.OfType<T>().Any(m => !m.Sender.IsLocal && match(m)); }
-        }
-
         [Fact]
         public void F2_N1_N4_R4_PlayHostsWhenNoMatchAnswersAndGreetsWhoJoinsAsAnOpponent()
         {
@@ -47,9 +38,9 @@ namespace AvatarLaserWars2.Tests
 
                 Remote joiner = Join("Joiner");
                 string[] greeting = { "PlayerExistsMessage", "PlayerStateMessage", "PlayerPointsMessage", "GameStateMessage", "ChangeGunMessage", "PlayerPerksMessage" };
-                Until(() => greeting.All(name => joiner.Saw<Message>(m => m.GetType().Name == name)));
+                F.WaitFor(() => greeting.All(name => joiner.Saw<Message>(m => m.GetType().Name == name)));
                 Assert.True(joiner.Saw<PlayerExistsMessage>(m => !m.RequestResponse));
-                Player them = PlayerOf(joiner);
+                Player them = joiner.InGame;
                 Assert.Same(F.Game.GameScreen.mainScene, them.Parent);
                 Assert.Equal(Team.Two, them.Team);
                 Assert.Equal(Team.One, F.Game.LocalPlayer.Team);
@@ -66,11 +57,11 @@ namespace AvatarLaserWars2.Tests
                 F.Choose(menu, MainMenuItems.PlayOnline);
                 F.WaitFor(() => F.GameTop is SummaryScreen);
                 Assert.False(F.Game.MyNetworkGamer.IsHost);
-                Until(() => host.Saw<PlayerExistsMessage>(m => m.RequestResponse));
-                F.OnGame(() => Hello(host, false));
-                F.WaitFor(() => PlayerOf(host) != null);
+                F.WaitFor(() => host.Saw<PlayerExistsMessage>(m => m.RequestResponse));
+                host.Hello(false);
+                F.WaitFor(() => host.InGame != null);
 
-                F.OnGame(() => host.Session.Dispose());
+                host.Dispose();
                 F.WaitFor(() => F.Top is DialogScreen);
                 Assert.Null(F.Game.GameScreen);
                 Assert.Contains("disconnected", Description(F.Top));
@@ -125,10 +116,9 @@ namespace AvatarLaserWars2.Tests
                 for (int i = 1; i <= 7; i++)
                 {
                     Assert.Equal(GameMode.FreeForAll, F.Game.GameMode);
-                    Remote r = Join("Gamer" + i);
-                    F.WaitFor(() => PlayerOf(r) != null);
+                    Join("Gamer" + i);
                 }
-                Until(() => _remotes.All(r => r.Saw<TeamAssignmentMessage>(m => true)));
+                F.WaitFor(() => _remotes.All(r => r.Saw<TeamAssignmentMessage>(m => true)));
                 Assert.Equal(GameMode.TeamDeathmatch, F.Game.GameMode);
                 Assert.Equal(1, F.Game.CurrentNetworkSession.SessionProperties[1]);
                 Assert.True(_remotes[0].Saw<BroadcastTextMessage>(m => m.Message == "Game Mode Changed To: Team Deathmatch"));
@@ -136,16 +126,15 @@ namespace AvatarLaserWars2.Tests
 
                 Leave(_remotes[6]);
                 Remote late = Join("Late");
-                F.WaitFor(() => PlayerOf(late) != null);
-                Assert.Equal(Team.Two, F.OnGame(() => PlayerOf(late).Team));
+                Assert.Equal(Team.Two, F.OnGame(() => late.InGame.Team));
                 foreach (Remote r in new[] { _remotes[5], _remotes[4], late })
                 {
                     Assert.Equal(GameMode.TeamDeathmatch, F.Game.GameMode);
                     Leave(r);
                 }
-                Until(() => _remotes[0].Saw<FreeForAllGameMessage>(m => true) && F.Game.GameMode == GameMode.FreeForAll);
+                F.WaitFor(() => _remotes[0].Saw<FreeForAllGameMessage>(m => true) && F.Game.GameMode == GameMode.FreeForAll);
                 Assert.True(_remotes[0].Saw<BroadcastTextMessage>(m => m.Message == "Game Mode Changed To: Free For All"));
-                Assert.Equal(new[] { Team.One, Team.Two, Team.Two, Team.Two, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team }.Concat(_remotes.Take(4).Select(r => PlayerOf(r).Team)).ToArray()));
+                Assert.Equal(new[] { Team.One, Team.Two, Team.Two, Team.Two, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team }.Concat(_remotes.Take(4).Select(r => r.InGame.Team)).ToArray()));
             });
         }
 
@@ -159,7 +148,6 @@ namespace AvatarLaserWars2.Tests
                 F.Choose(menu, MainMenuItems.PlayOnline);
                 F.WaitFor(() => F.GameTop is SummaryScreen);
                 Remote foe = Join("Foe"), mate = Join("Mate"), late = Join("Late", false);
-                F.WaitFor(() => PlayerOf(foe) != null && PlayerOf(mate) != null);
                 F.OnGame(() =>
                 {
                     host.Session.Update();
@@ -168,21 +156,21 @@ namespace AvatarLaserWars2.Tests
                     TeamAssignmentMessage.Send(host.Gamer, host.Session.AllGamers, true);
                 });
                 F.WaitFor(() => F.Game.GameMode == GameMode.TeamDeathmatch);
-                Assert.Equal(new[] { Team.Two, Team.One, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team, PlayerOf(foe).Team, PlayerOf(mate).Team }));
-                F.OnGame(() => Hello(late, true));
-                F.WaitFor(() => PlayerOf(late) != null);
-                Assert.Equal(Team.One, F.OnGame(() => PlayerOf(late).Team));
+                Assert.Equal(new[] { Team.Two, Team.One, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team, foe.InGame.Team, mate.InGame.Team }));
+                late.Hello(true);
+                F.WaitFor(() => late.InGame != null);
+                Assert.Equal(Team.One, F.OnGame(() => late.InGame.Team));
 
                 F.OnGame(() => ShowPlayerOnRadarMessage.Send(foe.Gamer, mate.Gamer.Id));
                 F.OnGame(() => ShowPlayerOnRadarMessage.Send(mate.Gamer, foe.Gamer.Id));
-                F.WaitFor(() => PlayerOf(foe).drawUAVlocation);
-                Assert.False(PlayerOf(mate).drawUAVlocation);
+                F.WaitFor(() => foe.InGame.drawUAVlocation);
+                Assert.False(mate.InGame.drawUAVlocation);
 
                 F.OnGame(() => PlayerTeamMessage.Send(mate.Gamer, Team.One));
-                F.WaitFor(() => PlayerOf(mate).Team == Team.One);
+                F.WaitFor(() => mate.InGame.Team == Team.One);
                 F.OnGame(() => FreeForAllGameMessage.Send(host.Gamer));
                 F.WaitFor(() => F.Game.GameMode == GameMode.FreeForAll);
-                Assert.Equal(new[] { Team.One, Team.Two, Team.Two, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team, PlayerOf(foe).Team, PlayerOf(mate).Team, PlayerOf(late).Team }));
+                Assert.Equal(new[] { Team.One, Team.Two, Team.Two, Team.Two }, F.OnGame(() => new[] { F.Game.LocalPlayer.Team, foe.InGame.Team, mate.InGame.Team, late.InGame.Team }));
             });
         }
 
@@ -215,7 +203,7 @@ namespace AvatarLaserWars2.Tests
                 F.WaitFor(() => F.Game.HighScores.Scores.Any(s => s.GamerTag == "Rival" && s.TotalGamePoints == 20000));
 
                 F.OnGame(() => F.Game.GameTimeTimer = new OneShotTimer(TimeSpan.Zero));
-                Until(() => rival.Saw<PlayerStatsMessage>(m => m.PlayerStats.GamerTag == F.Game.PlayerStats.GamerTag));
+                F.WaitFor(() => rival.Saw<PlayerStatsMessage>(m => m.PlayerStats.GamerTag == F.Game.PlayerStats.GamerTag));
             }
             finally
             {
@@ -226,13 +214,13 @@ namespace AvatarLaserWars2.Tests
         /// <summary>The gamer leaves with a spawn point grenade out; both must go from the arena.</summary>
         void Leave(Remote r)
         {
-            Player gone = PlayerOf(r);
+            Player gone = r.InGame;
             Grenade spawnPoint = F.OnGame(() =>
             {
                 Grenade g = Grenade.Create(gone, GrenadeTypes.Spawn);
                 gone.Scene.Children.Add(g);
                 gone.Grenades.Add(g);
-                r.Session.Dispose();
+                r.Dispose();
                 return g;
             });
             F.WaitFor(() => gone.Parent == null && spawnPoint.Parent == null);
@@ -241,7 +229,7 @@ namespace AvatarLaserWars2.Tests
         public void Dispose()
         {
             F.ToMainMenu();
-            F.OnGame(() => _remotes.ForEach(r => r.Session.Dispose()));
+            _remotes.ForEach(r => r.Dispose());
         }
 
         void Paid(Action body)
@@ -262,57 +250,18 @@ namespace AvatarLaserWars2.Tests
             NetworkSessionProperties properties = new NetworkSessionProperties();
             properties[0] = version;
             properties[1] = 0;
-            return Add(() => NetworkSession.Create(NetworkSessionType.PlayerMatch, gamertag, 16, properties));
+            return Add(new Remote(F, () => NetworkSession.Create(NetworkSessionType.PlayerMatch, gamertag, 16, properties)));
         }
 
-        /// <summary>Joins the one open session of the game's kind and, unless told not to, says hello as the game itself does.</summary>
         Remote Join(string gamertag, bool hello = true)
         {
-            NetworkSessionType type = F.Game.CurrentNetworkSession.SessionType;
-            Remote r = Add(() => NetworkSession.Join(NetworkSession.Find(type, null, null).Single(), gamertag));
-            if (hello)
-                F.OnGame(() => Hello(r, true));
-            return r;
+            return Add(F.Join(gamertag, hello));
         }
 
-        Remote Add(Func<NetworkSession> open)
+        Remote Add(Remote r)
         {
-            Remote r = new Remote { Session = F.OnGame(open) };
             _remotes.Add(r);
             return r;
-        }
-
-        static void Hello(Remote r, bool requestResponse)
-        {
-            PlayerExistsMessage.Send(r.Gamer, new AvatarDescription(new byte[16]), requestResponse, 0.3f);
-        }
-
-        Player PlayerOf(Remote r)
-        {
-            return F.OnGame(() =>
-            {
-                NetworkSession session = F.Game.CurrentNetworkSession;
-                NetworkGamer gamer = session == null ? null : session.AllGamers.FirstOrDefault(g => g.Id == r.Gamer.Id);
-                return gamer == null ? null : gamer.Tag as Player;
-            });
-        }
-
-        /// <summary>Waits for the condition while the remote gamers read what reached them.</summary>
-        void Until(Func<bool> condition)
-        {
-            F.WaitFor(() =>
-            {
-                F.OnGame(() =>
-                {
-                    foreach (Remote r in _remotes.Where(r => !r.Session.IsDisposed))
-                    {
-                        r.Session.Update();
-                        while (r.Gamer.IsDataAvailable)
-                            r.Got.Add(Message.Receive(r.Gamer));
-                    }
-                });
-                return condition();
-            });
         }
 
         static string Description(Screen dialog)

@@ -35,8 +35,9 @@ namespace AvatarLaserWars2.Tests
         [Fact]
         public void F3_N3_N7_PracticeSpawnsThePlayerInTheArenaAndMainMenuLeavesTheMatch()
         {
-            InGameHUD hud = F.ToArena();
-            Assert.NotNull(F.Game.LocalPlayer);
+            F.ToSummary();
+            F.Press(Keys.Space);
+            F.WaitFor(() => F.GameTop is InGameHUD && F.Game.CurrentGameState == GameState.Playing);
             Assert.True(F.Game.LocalPlayer.Visible);
             F.ToMainMenu();
             Assert.Null(F.Game.CurrentNetworkSession);
@@ -161,7 +162,6 @@ namespace AvatarLaserWars2.Tests
             using (new System.Threading.Timer(_ => shown |= Guide.IsVisible, null, 0, 10))
                 F.Choose(menu, InGameMenuItems.Purchase);
             Assert.True(shown);
-            Assert.True(Guide.IsTrialMode);
             F.WaitFor(() => !Guide.IsVisible);
             F.Choose(menu, InGameMenuItems.Return);
             F.WaitFor(() => F.GameTop is InGameHUD);

@@ -24,7 +24,7 @@ namespace AvatarLaserWars2.Tests
             F.ToMainMenu();
             byte[] saved = F.Snapshot();
             ALW2AchievementManager awards = F.Game.AchievementManager;
-            NetworkSession rival = null;
+            Remote rival = null;
             try
             {
                 ALW2PlayerStats stats = F.Game.PlayerStats;
@@ -33,9 +33,8 @@ namespace AvatarLaserWars2.Tests
                 stats.SniperShotsKills = stats.PistolShotsKills = stats.GrenadeKills = stats.MeleeKills = 0;
                 F.Game.AchievementManager = new ALW2AchievementManager(F.Game);
                 InGameHUD hud = F.ToArena();
-                rival = F.JoinRival();
-                rival.Received();
-                rival.TaggedBy(F);
+                rival = F.Join("Rival");
+                rival.TaggedBy();
 
                 Assert.Equal(100, F.Game.LocalPlayer.Points);
                 Assert.Equal(RankLevels.PrivateFirstClass, RankManager.LocalPlayerRank);
@@ -45,8 +44,9 @@ namespace AvatarLaserWars2.Tests
                 Assert.Equal("First Blood", ((AchievementManager<ALW2PlayerStats>.Achievement)hud.Field("displayedAcheivement")).Name);
                 F.WaitFor(() => stats.TotalGamePoints == 750 + 100 + 50);
                 PlayerPointsMessage points = null;
-                F.WaitFor(() => (points = rival.Received().OfType<PlayerPointsMessage>().LastOrDefault() ?? points) != null && points.Points == 100);
+                F.WaitFor(() => (points = rival.Got<PlayerPointsMessage>().LastOrDefault()) != null && points.Points == 100);
                 Assert.Equal((1, 2), (points.Kills, points.Rank));
+                Assert.Equal(750 + 100 + 50, stats.TotalGamePoints);
             }
             finally
             {
@@ -58,15 +58,15 @@ namespace AvatarLaserWars2.Tests
         }
 
         [Fact]
-        public void P5_QuittingAndStartingAgainKeepsTheStats()
+        public void P5_S6_S7_QuittingAndStartingAgainKeepsTheStats()
         {
             F.ToArena();
             byte[] saved = F.Snapshot();
-            NetworkSession rival = F.JoinRival();
+            Remote rival = F.Join("Rival");
             ALW2PlayerStats before = F.Game.PlayerStats;
             try
             {
-                rival.TaggedBy(F);
+                rival.TaggedBy();
                 rival.Dispose();
                 DateTime quit = DateTime.UtcNow;
                 F.ToMainMenu();
@@ -89,6 +89,23 @@ namespace AvatarLaserWars2.Tests
                 F.ToMainMenu();
                 F.Restore(saved);
             }
+        }
+
+        [Fact]
+        public void N10_RemovingTheStorageEndsTheMatchReloadsThePlayerInfoAndTheNextQuitSavesAgain()
+        {
+            F.ToArena();
+            ALW2PlayerStats before = F.Game.PlayerStats;
+            string folder = Directory.GetDirectories(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Avatar Laser Wars 2 Save", SearchOption.AllDirectories).Single();
+            Directory.Delete(folder, true);
+            F.WaitFor(() => F.Game.GameScreen == null && F.Top is MainMenu && F.Game.PlayerStats != before);
+            Assert.Equal(before.GamerTag, F.Game.PlayerStats.GamerTag);
+
+            string stats = Path.Combine(folder, "stats.sav");
+            DateTime quit = DateTime.UtcNow;
+            F.ToArena();
+            F.ToMainMenu();
+            F.WaitFor(() => File.Exists(stats) && File.GetLastWriteTimeUtc(stats) > quit);
         }
     }
 }

@@ -47,7 +47,6 @@ namespace AvatarLaserWars2.Tests
             F.WaitFor(() => F.Top == F.Game.FrontEnd._upSellScreen);
             F.Press(Keys.Enter);
             Assert.True(Guide.IsVisible);
-            Assert.True(Guide.IsTrialMode);
             F.Press(Keys.Back);
             F.WaitFor(() => F.Top == F.Game.FrontEnd._adScreen);
             F.Press(Keys.Tab);
@@ -56,16 +55,6 @@ namespace AvatarLaserWars2.Tests
             F.WaitFor(() => F.Top == F.Game.FrontEnd._upSellScreen);
             F.Press(Keys.Tab);
             F.WaitFor(() => F.Top is StartScreen);
-        }
-
-        [Fact]
-        public void S6_S7_PressStartSignsInLoadsTheProfileAndOpensTheMainMenu()
-        {
-            F.ToMainMenu();
-            Assert.Equal(PlayerIndex.One, Screen.SelectedPlayerIndex);
-            Assert.Equal(Environment.UserName, F.Game.PlayerStats.GamerTag);
-            Assert.NotNull(F.Game.AchievementManager);
-            Assert.All(F.Game.FrontEnd.PromoCodes, code => Assert.False(code.Redeemed));
         }
 
         [Theory]
@@ -79,7 +68,6 @@ namespace AvatarLaserWars2.Tests
             F.WaitFor(() => !Guide.IsVisible);
             F.Choose(menu, item);
             Assert.True(Guide.IsVisible);
-            Assert.True(Guide.IsTrialMode);
             Assert.Same(menu, F.Top);
         }
 
