@@ -977,7 +977,7 @@ namespace DRARAVAN.AvatarLaserWars2
                                     }
                                     else
                                     {
-                                        nametagTime = 1.00f - (player.NameTagTimer.PercentComplete / .75f);
+                                        nametagTime = 1.00f - ((player.NameTagTimer.PercentComplete - .25f) / .75f);
                                     }
                                     nameColor = new Color((int)(nameColor.R * nametagTime),
                                             (int)(nameColor.G * nametagTime),

@@ -420,6 +420,7 @@ namespace DRARAVAN.AvatarLaserWars2
                 PlayerStats = new ALW2PlayerStats();
                 PlayerStats.GamerTag = Screen.CurrentGamer.Gamertag;
                 PlayerStats.HuePercentage = (float)rand.NextDouble();
+                PlayerStats.InvertYAxis = Screen.CurrentGamer.GameDefaults.InvertYAxis;
             }
             MusicSounds.SetVolume(PlayerStats.musicVolume);
             if (HighScores.Scores.Count == 0)
@@ -685,7 +686,7 @@ namespace DRARAVAN.AvatarLaserWars2
             }
 
             _currentFrameNumber++;
-            if (_currentFrameNumber > session.AllGamers.Count)
+            if (_currentFrameNumber >= session.AllGamers.Count)
             {
                 _currentFrameNumber = 0;
             }
@@ -823,16 +824,16 @@ namespace DRARAVAN.AvatarLaserWars2
                                                 }
                                             }  
                                         }   
-                                        if (team1 > team2)
-                                        {
-                                            player.Team = Team.Two;
-                                        }
-                                        else
-                                        {
-                                            player.Team = Team.One;
-                                        }
-                                        TeamAssignmentMessage.Send(MyNetworkGamer, CurrentNetworkSession.AllGamers, false);
                                     }
+                                    if (team1 > team2)
+                                    {
+                                        player.Team = Team.Two;
+                                    }
+                                    else
+                                    {
+                                        player.Team = Team.One;
+                                    }
+                                    TeamAssignmentMessage.Send(MyNetworkGamer, CurrentNetworkSession.AllGamers, false);
                                 }
                             }
 

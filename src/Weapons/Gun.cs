@@ -413,6 +413,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
                         if (needToReload)
                         {
                             hud.LocalPlayer.Reloading = true;
+                            AvatarLaserWars2Game.Instance.SendStateMessage = true;
                         }
                     }
                 }

@@ -365,8 +365,8 @@ namespace DRARAVAN.AvatarLaserWars2
                 try
                 {
                     this.Profile = Gamer.EndGetProfile(result);
-                    System.IO.Stream imageStream = this.Profile.GetGamerPicture();
-                    this.GamerPicture = Texture2D.FromStream(AvatarLaserWars2Game.Instance.GraphicsDevice, imageStream);
+                    using (System.IO.Stream imageStream = this.Profile.GetGamerPicture())
+                        this.GamerPicture = Texture2D.FromStream(AvatarLaserWars2Game.Instance.GraphicsDevice, imageStream);
                 }
                 catch { }
                 
@@ -831,6 +831,10 @@ namespace DRARAVAN.AvatarLaserWars2
 
                 if (gs.State == Net.GrenadeState.Create)
                 {
+                    //Ignore if somehow this client isn't spawned yet.
+                    if (Scene == null)
+                        return;
+
                     //Spawn a new grenade
                     this.LeftHand.Children.Clear();
 

@@ -126,8 +126,15 @@ namespace AvatarLaserWars2.Tests
             Rectangle panel = new Rectangle(0, 560, 320, 160);
             Color[] full = Drawn(panel);
             Assert.Contains(full, c => c.B > 100);
+            F.Hold(Keys.Up);
+            F.Frames(10);
+            F.Release(Keys.Up);
+            Vector3 looking = F.OnGame(() => Me.FPSCamera.LocalToWorld.Forward);
             F.Press(Keys.F);
             Assert.InRange(gun.RoundsInClip, 27, 29);
+            // Aimed at the sky, where the view hits nothing, the bolt still flies the way the player looks.
+            Assert.True(Vector3.Dot(Vector3.Transform(Vector3.Forward, InScene<Bullet>().First().LocalRotation), looking) > 0.99f);
+            F.OnGame(() => Me.TorsoPitch = DRARAVAN.Angle.Zero);
             Assert.NotEqual(full, Drawn(panel));
             Assert.True(WasHeard("GunShot3"));
             Assert.Equal(fired + 30 - gun.RoundsInClip, F.Game.PlayerStats.AssaultRifleShotsFired);

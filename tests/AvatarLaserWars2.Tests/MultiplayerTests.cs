@@ -54,8 +54,23 @@ namespace AvatarLaserWars2.Tests
             {
                 MainMenu menu = F.ToMainMenu();
                 Remote host = Host("Host", 2);
+                // The host greets and throws a grenade the moment the game joins, before the game has its arena.
+                bool early = false;
+                EventHandler<UpdateEventArgs> greet = null;
+                greet = delegate
+                {
+                    if (F.Game.CurrentNetworkSession == null)
+                        return;
+                    F.Game.ScreenManager.Updating -= greet;
+                    early = F.Game.GameScreen == null;
+                    host.Hello(false);
+                    Remote.Send("GrenadeStateMessage", host.Gamer, 7, Microsoft.Xna.Framework.Vector3.Zero, Microsoft.Xna.Framework.Vector3.Zero, GrenadeState.Create, GrenadeTypes.Normal, TimeSpan.Zero);
+                };
+                F.Game.ScreenManager.Updating += greet;
                 F.Choose(menu, MainMenuItems.PlayOnline);
                 F.WaitFor(() => F.GameTop is SummaryScreen);
+                Assert.True(early);
+                Assert.Same(F.Game.GameScreen.mainScene, host.InGame.Parent);
                 Assert.False(F.Game.MyNetworkGamer.IsHost);
                 F.WaitFor(() => host.Saw<PlayerExistsMessage>(m => m.RequestResponse));
                 host.Hello(false);

@@ -214,7 +214,8 @@ namespace DRARAVAN.AvatarLaserWars2
                 }
                 else
                 {
-                    _uiGroup.PopScreen();
+                    while (_uiGroup.CurrentScreen == _connectingScreen)
+                        _uiGroup.PopScreen();
                 }
             });
         }

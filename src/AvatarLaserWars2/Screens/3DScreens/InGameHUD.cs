@@ -99,7 +99,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             get
             {
                 if (!_lookAtPoint.HasValue)
-                    return LocalPlayer.FPSCamera.LocalToWorld.Forward * 100;
+                    return LocalPlayer.FPSCamera.WorldPosition + LocalPlayer.FPSCamera.LocalToWorld.Forward * 100;
 
                 return _lookAtPoint.Value;
             }
@@ -1210,7 +1210,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                         offset = min + this.InnaccuracyMultiplier * (ActiveGun.ShoulderedMaxAccuracy - min);
                     }
                     else
-                        offset = ActiveGun.MinInnaccuracy * this.CrosshairSizeMultiplier + this.InnaccuracyMultiplier * (ActiveGun.MaxInnaccuracy * this.CrosshairSizeMultiplier - ActiveGun.MinInnaccuracy);
+                        offset = ActiveGun.MinInnaccuracy * this.CrosshairSizeMultiplier + this.InnaccuracyMultiplier * (ActiveGun.MaxInnaccuracy * this.CrosshairSizeMultiplier - ActiveGun.MinInnaccuracy * this.CrosshairSizeMultiplier);
 
                     _crosshairTickDrawLocation = (float)(offset / fov * 1280);
 

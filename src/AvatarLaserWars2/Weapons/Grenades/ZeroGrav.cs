@@ -120,7 +120,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                 this.GrenadePhysics.Reflect(collsionPlane.Normal, 1);
                 this._noCollideFrame = true;
 
-                if (GrenadePhysics.LocalVelocity.Y > 0.4f || GrenadePhysics.LocalVelocity.X > 0.4f || GrenadePhysics.LocalVelocity.Z > 0.4f)
+                if (Math.Abs(GrenadePhysics.LocalVelocity.Y) > 0.4f || Math.Abs(GrenadePhysics.LocalVelocity.X) > 0.4f || Math.Abs(GrenadePhysics.LocalVelocity.Z) > 0.4f)
                 {
                     SoundManager.Instance.PlayInstance("Ricochet", this.SoundEmitter);
                 }

@@ -97,7 +97,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                 this._noCollideFrame = true;
 
                 // play sound!
-                if (this.GrenadePhysics.LocalVelocity.Y > 0.4f || this.GrenadePhysics.LocalVelocity.X > 0.4f || this.GrenadePhysics.LocalVelocity.Z > 0.4f)
+                if (Math.Abs(this.GrenadePhysics.LocalVelocity.Y) > 0.4f || Math.Abs(this.GrenadePhysics.LocalVelocity.X) > 0.4f || Math.Abs(this.GrenadePhysics.LocalVelocity.Z) > 0.4f)
                 {
                     SoundManager.Instance.PlayInstance("Ricochet", this.SoundEmitter);
                 }
