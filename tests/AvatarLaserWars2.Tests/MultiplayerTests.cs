@@ -64,7 +64,7 @@ namespace AvatarLaserWars2.Tests
                     F.Game.ScreenManager.Updating -= greet;
                     early = F.Game.GameScreen == null;
                     host.Hello(false);
-                    Remote.Send("GrenadeStateMessage", host.Gamer, 7, Microsoft.Xna.Framework.Vector3.Zero, Microsoft.Xna.Framework.Vector3.Zero, GrenadeState.Create, GrenadeTypes.Normal, TimeSpan.Zero);
+                    host.Grenade(GrenadeTypes.Normal, Microsoft.Xna.Framework.Vector3.Zero);
                 };
                 F.Game.ScreenManager.Updating += greet;
                 F.Choose(menu, MainMenuItems.PlayOnline);
@@ -73,8 +73,6 @@ namespace AvatarLaserWars2.Tests
                 Assert.Same(F.Game.GameScreen.mainScene, host.InGame.Parent);
                 Assert.False(F.Game.MyNetworkGamer.IsHost);
                 F.WaitFor(() => host.Saw<PlayerExistsMessage>(m => m.RequestResponse));
-                host.Hello(false);
-                F.WaitFor(() => host.InGame != null);
 
                 host.Dispose();
                 F.WaitFor(() => F.Top is DialogScreen);
