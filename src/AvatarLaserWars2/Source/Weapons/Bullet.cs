@@ -247,6 +247,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
             if (_noCollideFrame)
             {
                 _noCollideFrame = false;
+                return;
             }
 
             Entity collidee = null;
