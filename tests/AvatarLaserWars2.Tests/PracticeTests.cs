@@ -158,10 +158,8 @@ namespace AvatarLaserWars2.Tests
             F.Press(Keys.Enter);
             MenuScreen menu = (MenuScreen)F.GameTop;
             Assert.Equal("InGameMenu", menu.GetType().Name);
-            bool shown = false;
-            using (new System.Threading.Timer(_ => shown |= Guide.IsVisible, null, 0, 10))
-                F.Choose(menu, InGameMenuItems.Purchase);
-            Assert.True(shown);
+            F.Choose(menu, InGameMenuItems.Purchase);
+            Assert.True(Guide.IsVisible);
             F.WaitFor(() => !Guide.IsVisible);
             F.Choose(menu, InGameMenuItems.Return);
             F.WaitFor(() => F.GameTop is InGameHUD);
