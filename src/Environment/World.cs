@@ -35,9 +35,9 @@ namespace DRARAVAN.AvatarLaserWars2.Environment
                     PointLight point = new PointLight();
                     point.FallOff = FallOffType.Linear;
 
-                    int tList = int.Parse(m.Groups["LightType"].Value);
+                    int lightType = int.Parse(m.Groups["LightType"].Value);
 
-                    switch (tList)
+                    switch (lightType)
                     {
                         case 1: point.LightColor = new Color(255, 255, 255); point.InnerRadius = 1.5f; point.OuterRadius = 5f; break;
                         case 2: point.LightColor = new Color(85, 83, 112); point.InnerRadius = 3f; point.OuterRadius = 7.5f; break;
@@ -60,11 +60,11 @@ namespace DRARAVAN.AvatarLaserWars2.Environment
                     Vector3 p;
                     Quaternion r;
                     Vector3 s;
-                    b.Transform.Decompose(out p, out r, out s);
+                    b.Transform.Decompose(out s, out r, out p);
                     EulerAngle eAngles = new EulerAngle(r);
                     r = Quaternion.CreateFromAxisAngle(Vector3.Down, eAngles.Yaw.Radians);
                     /// set the lights position, rotation and add it to the children list.
-                    point.LocalPosition = s;
+                    point.LocalPosition = p;
                     point.LocalRotation = r;
                     Children.Add(point);
                 }

@@ -25,9 +25,9 @@ namespace DRARAVAN.AvatarLaserWars2.Net
 
         public static void Send(LocalNetworkGamer from, GamerCollection<NetworkGamer> AllGamers, bool AssignTeams)
         {
-            TeamAssignmentMessage lstm = GetSendInstance<TeamAssignmentMessage>();
+            TeamAssignmentMessage message = GetSendInstance<TeamAssignmentMessage>();
 
-            lstm.Team1IDs = new List<byte>();
+            message.Team1IDs = new List<byte>();
 
             if (AssignTeams)
             {
@@ -42,7 +42,7 @@ namespace DRARAVAN.AvatarLaserWars2.Net
                     if (g.Tag != null)
                     {
                         if (toggle)
-                            lstm.Team1IDs.Add(g.Id);
+                            message.Team1IDs.Add(g.Id);
 
                         toggle = !toggle;
 
@@ -62,12 +62,12 @@ namespace DRARAVAN.AvatarLaserWars2.Net
                         Player p = (Player)g.Tag;
 
                         if (p.Team == Team.One)
-                            lstm.Team1IDs.Add(g.Id);
+                            message.Team1IDs.Add(g.Id);
                     }
                 }
             }
 
-            lstm.DoSend(from);
+            message.DoSend(from);
         }
 
         public void AssignTeams(GamerCollection<NetworkGamer> AllGamers)

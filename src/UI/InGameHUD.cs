@@ -1259,16 +1259,16 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 sbuilder.Length = 0;
                 sbuilder.Concat(_game.GameTimeLeft.Minutes, 2);
 
-                float width2 = _game._medSpaceFont.MeasureString(":88").X;
+                float secondsWidth = _game._medSpaceFont.MeasureString(":88").X;
                 DrawingTools.DrawOutlinedText(spriteBatch, _game._medSpaceFont, sbuilder,
-                    new Vector2(safeArea.Right - (_game._medSpaceFont.MeasureString(sbuilder).X + width2), safeArea.Bottom - _game._medSpaceFont.MeasureString("Jj").Y),
+                    new Vector2(safeArea.Right - (_game._medSpaceFont.MeasureString(sbuilder).X + secondsWidth), safeArea.Bottom - _game._medSpaceFont.MeasureString("Jj").Y),
                     ALW2Colors.HUDBlueGray, Color.Black, 1);
 
                 sbuilder.Length = 0;
                 sbuilder.Append(":");
                 sbuilder.Concat(_game.GameTimeLeft.Seconds, 2);
                 DrawingTools.DrawOutlinedText(spriteBatch, _game._medSpaceFont, sbuilder,
-                    new Vector2(safeArea.Right - width2, safeArea.Bottom - _game._medSpaceFont.MeasureString("Jj").Y),
+                    new Vector2(safeArea.Right - secondsWidth, safeArea.Bottom - _game._medSpaceFont.MeasureString("Jj").Y),
                     ALW2Colors.HUDBlueGray, Color.Black, 1);
             }
 

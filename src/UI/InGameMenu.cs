@@ -94,9 +94,9 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             Rectangle MapDrawRect = new Rectangle(640, screenSafeArea.Top, 640 - screenSafeArea.Left, screenSafeArea.Height);
             Rectangle MapAdjustedRect;
             float imageAR = (float)_mapBackground.Width / (float)_mapBackground.Height;
-            float MapDrawArea = (float)MapDrawRect.Width / (float)MapDrawRect.Height;
+            float MapDrawAR = (float)MapDrawRect.Width / (float)MapDrawRect.Height;
 
-            if (imageAR > MapDrawArea)
+            if (imageAR > MapDrawAR)
             {
                 float scaleFactor = (float)MapDrawRect.Width / (float)_mapBackground.Width;
                 int height = (int)(scaleFactor * _mapBackground.Height);

@@ -98,7 +98,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
         public override void Draw(GraphicsDevice device, SpriteBatch spriteBatch, GameTime gameTime)
         {
 
-            Sprite avTag = _game._uiSprites["Lock"];
+            Sprite lockSprite = _game._uiSprites["Lock"];
             Rectangle titleSafe = device.Viewport.TitleSafeArea;
             Rectangle mainLeft = new Rectangle(titleSafe.Left, titleSafe.Top, titleSafe.Width / 3, titleSafe.Height);
             Rectangle mainCenter = new Rectangle(mainLeft.Right, titleSafe.Top, mainLeft.Width, titleSafe.Height);
@@ -128,7 +128,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 else
                 {
                     color = selectedIndex == i ? Color.DarkGray : Color.DimGray;
-                    spriteBatch.Draw(avTag, new Vector2(position.X - 20, position.Y + 5), Color.White);
+                    spriteBatch.Draw(lockSprite, new Vector2(position.X - 20, position.Y + 5), Color.White);
                 }
 
                 if (selectedIndex == i)

@@ -176,26 +176,26 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
                     }
                 }
 
-                ParticleEmitter e2 = _spashEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
-                e2.Reset();
-                e2.Emitting = true;
+                ParticleEmitter flash = _spashEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
+                flash.Reset();
+                flash.Emitting = true;
 
-                ParticleEmitter e3 = _sparkEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
-                e3.Reset();
-                e3.Emitting = true;
+                ParticleEmitter spark = _sparkEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
+                spark.Reset();
+                spark.Emitting = true;
 
-                ParticleEmitter e4 = _smokeEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
-                e4.Reset();
-                e4.Emitting = true;
+                ParticleEmitter smoke = _smokeEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
+                smoke.Reset();
+                smoke.Emitting = true;
 
                 Vector3 refNormal = Vector3.Reflect(this.BulletPhysics.WorldVelocity, collsionPlane.Normal);
                 refNormal.Normalize();
                 Matrix m = Matrix.CreateWorld(this.WorldPosition, -refNormal, Vector3.Up);
-                e2.LocalToParent = e3.LocalToParent = e4.LocalToParent = m;
+                flash.LocalToParent = spark.LocalToParent = smoke.LocalToParent = m;
 
-                this.Parent.Children.Add(e2);
-                this.Parent.Children.Add(e3);
-                this.Parent.Children.Add(e4);
+                this.Parent.Children.Add(flash);
+                this.Parent.Children.Add(spark);
+                this.Parent.Children.Add(smoke);
 
 
                 //Play Bullet Hit Sound
@@ -298,12 +298,11 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
 
                         if (!c.Contains(_lastPosition))
                         {
-                            float? inte2;
-                            float? inte3;
-                            int cc = lineCheck.Intersects(c, out inte2, out inte3);
-                            if (cc > 0)
+                            float? entry;
+                            float? exit;
+                            if (lineCheck.Intersects(c, out entry, out exit) > 0)
                             {
-                                float inte = inte2.Value;
+                                float inte = entry.Value;
 
                                 if (inte == 0)
                                 {

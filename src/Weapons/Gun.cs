@@ -453,10 +453,10 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
                     hud.InnaccuracyMultiplier * (MaxInnaccuracy * hud.CrosshairSizeMultiplier - MinInnaccuracy * hud.CrosshairSizeMultiplier);
             }
 
-            int shotsToFire = 0;
-            if (!hud.ReflectShotsTimer.Expired) shotsToFire += 3;
+            int bounces = 0;
+            if (!hud.ReflectShotsTimer.Expired) bounces += 3;
 
-            GunShotMessage.Send((LocalNetworkGamer)hud.LocalPlayer.Gamer, hud.GetShootingTarget(innaccuracy), shotsToFire);
+            GunShotMessage.Send((LocalNetworkGamer)hud.LocalPlayer.Gamer, hud.GetShootingTarget(innaccuracy), bounces);
             hud.InnaccuracyMultiplier = 1;
         }
 

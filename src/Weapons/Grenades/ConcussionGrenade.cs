@@ -56,11 +56,11 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
 
                 if (line.Length < MaxDamageRadius)
                 {
-                    float? chit;
+                    float? hit;
 
-                    chit = AvatarLaserWars2Game.Instance.GameScreen._environment._collsion.CollidesWith(line);
+                    hit = AvatarLaserWars2Game.Instance.GameScreen._environment._collsion.CollidesWith(line);
 
-                    if (chit.HasValue == false)
+                    if (hit.HasValue == false)
                     {
                         float time = this._shooter.Team == this._game.LocalPlayer.Team ? 4 : 8f;
 
@@ -70,10 +70,10 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
 
                         if (line.Length > 10)
                         {
-                            float gone = (20 - line.Length) / 10f;
-                            gone = gone * time;
+                            float remaining = (20 - line.Length) / 10f;
+                            remaining = remaining * time;
 
-                            this._game.LocalPlayer.ConcussionTimer.Update(TimeSpan.FromSeconds(time - gone));
+                            this._game.LocalPlayer.ConcussionTimer.Update(TimeSpan.FromSeconds(time - remaining));
                         }
 
                         this._game.SendStateMessage = true;

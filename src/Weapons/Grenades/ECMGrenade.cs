@@ -90,8 +90,8 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                             SoundManager.Instance.PlayInstance("PowerDown");
                             if (line.Length > 10f)
                             {
-                                float dt = ((20f - line.Length) / 10.0f) * 5.0f;
-                                _game.GameScreen.HUD.ECMGrenadeTimer.Update(TimeSpan.FromSeconds(5f - dt));
+                                float remaining = ((20f - line.Length) / 10.0f) * 5.0f;
+                                _game.GameScreen.HUD.ECMGrenadeTimer.Update(TimeSpan.FromSeconds(5f - remaining));
                             }
 
                             if (_game.LocalPlayer.Shielded)

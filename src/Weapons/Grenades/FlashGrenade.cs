@@ -63,8 +63,8 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                         if (ray.Length > 10)
                         {
                             float diff = (20f - ray.Length) / 10f;
-                            float amountToDecrseBy = diff * time;
-                            _game.LocalPlayer.FlashTimer.Update(TimeSpan.FromSeconds((double)(time - amountToDecrseBy)));
+                            float remaining = diff * time;
+                            _game.LocalPlayer.FlashTimer.Update(TimeSpan.FromSeconds((double)(time - remaining)));
                         }
                         _game.SendStateMessage = true;
                         GrenadeHitPlayerMessage.Send((LocalNetworkGamer)AvatarLaserWars2Game.Instance.LocalPlayer.Gamer, _shooter.Gamer, GrenadeTypes.Flash);

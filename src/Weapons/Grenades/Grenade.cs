@@ -392,8 +392,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
 
                     if (!c.Contains(this._lastPosition))
                     {
-                        var amount = lineOfMovement.Intersects(c, out dis, out dis2);
-                        if (amount > 0)
+                        if (lineOfMovement.Intersects(c, out dis, out dis2) > 0)
                         {
                             float t = dis.Value;
 

@@ -58,11 +58,11 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
 
                     if (line.Length < MaxDamageRadius)
                     {
-                        float? chit;
+                        float? hit;
 
-                        chit = this._game.GameScreen._environment._collsion.CollidesWith(line);
+                        hit = this._game.GameScreen._environment._collsion.CollidesWith(line);
 
-                        if (chit.HasValue == false)
+                        if (hit.HasValue == false)
                         {
                             // hit player!
                             this._game.GameScreen.HUD.HitByGrenade();

@@ -124,24 +124,24 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                 }
             }
 
-            ParticleEmitter emitter = _spashEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
-            emitter.Reset();
-            emitter.Emitting = true;
+            ParticleEmitter flash = _spashEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
+            flash.Reset();
+            flash.Emitting = true;
 
-            ParticleEmitter emitter2 = _sparkEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
+            ParticleEmitter spark = _sparkEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
 
-            emitter2.Reset();
-            emitter2.Emitting = true;
+            spark.Reset();
+            spark.Emitting = true;
 
             ParticleEmitter smoke = _smokeEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
             smoke.Reset();
             smoke.Emitting = true;
             Matrix matrix = Matrix.CreateWorld(WorldPosition, explodingPlane.Normal, Vector3.Up);
-            emitter.LocalToParent = matrix;
-            emitter2.LocalToParent = matrix;
+            flash.LocalToParent = matrix;
+            spark.LocalToParent = matrix;
             smoke.LocalToParent = matrix;
-            Parent.Children.Add(emitter);
-            Parent.Children.Add(emitter2);
+            Parent.Children.Add(flash);
+            Parent.Children.Add(spark);
             Parent.Children.Add(smoke);
 
             if (_slowBeepSoundCue != null && _slowBeepSoundCue.IsPlaying)

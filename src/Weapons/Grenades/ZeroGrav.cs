@@ -82,15 +82,15 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                 }
             }
 
-            ParticleEmitter spark = _spashEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
+            ParticleEmitter flash = _spashEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
+            flash.Reset();
+            flash.Emitting = true;
+            flash.LocalRotation = Quaternion.CreateFromAxisAngle(Vector3.Left, Angle.FromDegrees(90).Radians);
+
+            ParticleEmitter spark = _sparkEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
             spark.Reset();
             spark.Emitting = true;
             spark.LocalRotation = Quaternion.CreateFromAxisAngle(Vector3.Left, Angle.FromDegrees(90).Radians);
-
-            ParticleEmitter flare = _sparkEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
-            flare.Reset();
-            flare.Emitting = true;
-            flare.LocalRotation = Quaternion.CreateFromAxisAngle(Vector3.Left, Angle.FromDegrees(90).Radians);
 
             ParticleEmitter smoke = _smokeEffect.CreateEmitter(AvatarLaserWars2Game.Instance);
             smoke.Reset();
@@ -100,12 +100,12 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
             Vector3 reflect = Vector3.Reflect(GrenadePhysics.WorldVelocity, this.explodingPlane.Normal);
             reflect.Normalize();
 
+            flash.LocalPosition = this.WorldPosition;
             spark.LocalPosition = this.WorldPosition;
-            flare.LocalPosition = this.WorldPosition;
             smoke.LocalPosition = this.WorldPosition;
 
+            this.Parent.Children.Add(flash);
             this.Parent.Children.Add(spark);
-            this.Parent.Children.Add(flare);
             this.Parent.Children.Add(smoke);
 
             base.Explode();
