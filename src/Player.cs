@@ -544,8 +544,8 @@ namespace DRARAVAN.AvatarLaserWars2
         /// <param name="amount">A value between 0 and 1.0f for how much recoil to add per bullet fired</param>
         public void ApplyRecoil(Angle amount)
         {
-            Quaternion x = Quaternion.CreateFromAxisAngle(Vector3.UnitY, (float)(_fastRand.GetNextValue(-.25f, Player.CollisionRadius) * amount.Radians));
-            Quaternion y = Quaternion.CreateFromAxisAngle(Vector3.UnitX, (float)(_fastRand.GetNextValue(0.5f, 1f) * amount.Radians));
+            Quaternion x = Quaternion.CreateFromAxisAngle(Vector3.UnitY, _fastRand.GetNextValue(-.25f, .25f) * amount.Radians);
+            Quaternion y = Quaternion.CreateFromAxisAngle(Vector3.UnitX, _fastRand.GetNextValue(0.5f, 1f) * amount.Radians);
 
             RecoilRotation = RecoilRotation * y * x;
         }
@@ -586,7 +586,7 @@ namespace DRARAVAN.AvatarLaserWars2
             CurrentGun = gun;
         }
 
-        #region Punow
+        #region Sound and Gun
 
         public AudioEmitter SoundEmitter = new AudioEmitter();
 
@@ -1324,11 +1324,11 @@ namespace DRARAVAN.AvatarLaserWars2
                             {
                                 #region Determine where to throw the Grenade
 
-                                Matrix defaultMatrix = ((DRARAVAN.Drawing.Entity)FPSCamera).LocalToWorld;
+                                Matrix defaultMatrix = FPSCamera.LocalToWorld;
                                 Vector3 forwardAndUp = defaultMatrix.Forward + defaultMatrix.Up * .015f;
                                 Vector3 dirNormal = Vector3.Normalize(forwardAndUp);
 
-                                Vector3 startGrenade = ((DRARAVAN.Drawing.Entity)FPSCamera).WorldPosition
+                                Vector3 startGrenade = FPSCamera.WorldPosition
                                     + (dirNormal * .5f);
 
                                 Vector3 grenadeVelocity = dirNormal * 20.0f;
@@ -1717,21 +1717,21 @@ namespace DRARAVAN.AvatarLaserWars2
                         FPSCamera.FieldOfView = DefaultFOV / DefaultMagnification;
                         Avatar.EyePointCamera.FieldOfView = ShoulderedAvatarFOV;
                         AvatarHandsCamera.FieldOfView = ShoulderedAvatarFOV;
-                        ControlSensitivity = Player.CollisionRadius;
+                        ControlSensitivity = .25f;
                         break;
                     case AnimationState.UnShouldering:
                         FPSCamera.FieldOfView = Angle.Lerp(DefaultFOV / DefaultMagnification, DefaultFOV, Avatar.Animations[(int)AnimChannels.Upper].Progress);
 
                         Avatar.EyePointCamera.FieldOfView = Angle.Lerp(ShoulderedAvatarFOV, DefaultAvatarFOV, Avatar.Animations[(int)AnimChannels.Upper].Progress);
                         AvatarHandsCamera.FieldOfView = Avatar.EyePointCamera.FieldOfView;
-                        ControlSensitivity = Player.CollisionRadius;
+                        ControlSensitivity = .25f;
                         break;
                     case AnimationState.Shouldering:
                         FPSCamera.FieldOfView = Angle.Lerp(DefaultFOV, DefaultFOV / DefaultMagnification, Avatar.Animations[(int)AnimChannels.Upper].Progress);
 
                         Avatar.EyePointCamera.FieldOfView = Angle.Lerp(DefaultAvatarFOV, ShoulderedAvatarFOV, Avatar.Animations[(int)AnimChannels.Upper].Progress);
                         AvatarHandsCamera.FieldOfView = Avatar.EyePointCamera.FieldOfView;
-                        ControlSensitivity = Player.CollisionRadius;
+                        ControlSensitivity = .25f;
                         break;
                 }
             }
@@ -1749,7 +1749,7 @@ namespace DRARAVAN.AvatarLaserWars2
 			}
 			else if (this.InContact)
             {
-                float normal = (float)Math.Abs(Vector3.Dot(GroundNormal, Vector3.Up));
+                float normal = Math.Abs(Vector3.Dot(GroundNormal, Vector3.Up));
 
                 this.PlayerPhysics.LocalVelocity = new Vector3(strafeAmount * strafe * normal, this.PlayerPhysics.LocalVelocity.Y, walk * normal);
             }
@@ -1811,12 +1811,10 @@ namespace DRARAVAN.AvatarLaserWars2
                 /// How tall is the player?
                 float avatarHeight = Avatar.AvatarHeight + .15f;
 
-                Ellipsoid ellipsoid = new Ellipsoid(
+                return new Ellipsoid(
                     this.WorldPosition + new Vector3(0, avatarHeight / 2, 0),
                     new Vector3(CollisionRadius, avatarHeight / 2, CollisionRadius),
                     Quaternion.Identity);
-
-                return ellipsoid;
             }
         }
 
@@ -1827,12 +1825,10 @@ namespace DRARAVAN.AvatarLaserWars2
         {
             get
             {
-                Capsule capsule = new Capsule(
+                return new Capsule(
                     new LineF3D(this.LocalPosition + new Vector3(0, Player.CollisionRadius, 0),
                     this.LocalPosition + new Vector3(0, Avatar.AvatarHeight - Player.CollisionRadius, 0)),
                     Player.CollisionRadius);
-                
-                return capsule;
             }
         }
 		public class NoMovePhysics : BasicPhysics
