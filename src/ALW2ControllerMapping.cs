@@ -32,8 +32,7 @@ namespace DRARAVAN.AvatarLaserWars2
         {
 
 
-            ControllerDPad dPad = controller.PressedDPad;
-            if (dPad.Right)
+            if (controller.PressedDPad.Right)
             {
                 UseKillStreakPressed = true;
             }
@@ -44,8 +43,7 @@ namespace DRARAVAN.AvatarLaserWars2
             }
             UseKillStreak.Released = controller.ReleasedDPad.Right;
             UseKillStreak.Held = controller.CurrentState.DPad.Right == ButtonState.Pressed;
-            ControllerDPad dPad2 = controller.PressedDPad;
-            if (dPad2.Up)
+            if (controller.PressedDPad.Up)
             {
                 NextKillStreakPressed = true;
             }
@@ -56,8 +54,7 @@ namespace DRARAVAN.AvatarLaserWars2
             }
             NextKillStreak.Released = controller.ReleasedDPad.Up;
             NextKillStreak.Held = controller.CurrentState.DPad.Up == ButtonState.Pressed;
-            ControllerDPad dPad3 = controller.PressedDPad;
-            if (dPad3.Down)
+            if (controller.PressedDPad.Down)
             {
                 SwitchCamerasPressed = true;
             }
@@ -68,8 +65,7 @@ namespace DRARAVAN.AvatarLaserWars2
             }
             SwitchCameras.Released = controller.ReleasedDPad.Down;
             SwitchCameras.Held = controller.CurrentState.DPad.Down == ButtonState.Pressed;
-            ControllerDPad dPad4 = controller.PressedDPad;
-            if (dPad4.Left)
+            if (controller.PressedDPad.Left)
             {
                 GrenadeLauncherPressed = true;
             }

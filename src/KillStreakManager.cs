@@ -243,7 +243,7 @@ namespace DRARAVAN.AvatarLaserWars2
             {
                 if (KillsPerKillstreak[(int)KillStreaksChosen[ks]] == killsToUse)
                 {
-                    NumberOfKillStreaksEarned[(int)ks]++;
+                    NumberOfKillStreaksEarned[ks]++;
                     ActiveKillStreak = ks;
 
                     if (ks == KillStreaksChosen.Count - 1)

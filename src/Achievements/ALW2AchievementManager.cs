@@ -136,15 +136,15 @@ namespace DRARAVAN.AvatarLaserWars2.Achievements
 
         protected override bool IsSastified
         {
-            get { return ((ALW2PlayerStats)base.PlayerStats).TagsInMicroGrav >= _tags; }
+            get { return PlayerStats.TagsInMicroGrav >= _tags; }
         }
 
         public override float ProgressTowardsUnlock
         {
             get
             {
-                double i = (double)((ALW2PlayerStats)base.PlayerStats).TagsInMicroGrav;
-                double a = (double)_tags;
+                double i = PlayerStats.TagsInMicroGrav;
+                double a = _tags;
                 double percent = i / a;
                 return MathHelper.Clamp((float)percent, 0, 1);
             }
@@ -156,7 +156,7 @@ namespace DRARAVAN.AvatarLaserWars2.Achievements
         {
             get
             {
-                int i = ((ALW2PlayerStats)base.PlayerStats).TagsInMicroGrav;
+                int i = PlayerStats.TagsInMicroGrav;
                 if (_lastAmount != i)
                 {
                     _lastAmount = i;
@@ -178,15 +178,15 @@ namespace DRARAVAN.AvatarLaserWars2.Achievements
 
         protected override bool IsSastified
         {
-            get { return ((ALW2PlayerStats)base.PlayerStats).ShieldsDeployed >= _shieldsDeployed; }
+            get { return PlayerStats.ShieldsDeployed >= _shieldsDeployed; }
         }
 
         public override float ProgressTowardsUnlock
         {
             get
             {
-                double i = (double)((ALW2PlayerStats)base.PlayerStats).ShieldsDeployed;
-                double a = (double)_shieldsDeployed;
+                double i = PlayerStats.ShieldsDeployed;
+                double a = _shieldsDeployed;
                 double percent = i / a;
                 return MathHelper.Clamp((float)percent, 0, 1);
             }
@@ -198,7 +198,7 @@ namespace DRARAVAN.AvatarLaserWars2.Achievements
         {
             get
             {
-                int i = ((ALW2PlayerStats)base.PlayerStats).ShieldsDeployed;
+                int i = PlayerStats.ShieldsDeployed;
                 if (_lastAmount != i)
                 {
                     _lastAmount = i;

@@ -23,8 +23,7 @@ namespace DRARAVAN.AvatarLaserWars2.Achievements
         {
             get
             {
-                string text = PlayerStats.PlaceTop3 ? "Placed In Top 3" : "Have Not Placed In Top 3";
-                return text;
+                return PlayerStats.PlaceTop3 ? "Placed In Top 3" : "Have Not Placed In Top 3";
             }
         }
     }

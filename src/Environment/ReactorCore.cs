@@ -59,8 +59,7 @@ namespace DRARAVAN.AvatarLaserWars2.Environment
                     foreach (ModelMeshPart meshpart in mesh.MeshParts)
                     {
                         BasicEffect _defeffect = (BasicEffect)meshpart.Effect;
-                        Effect clone = _effect.Clone();
-                        meshpart.Effect = clone;
+                        meshpart.Effect = _effect.Clone();
                     }
                 }
             }
@@ -72,7 +71,7 @@ namespace DRARAVAN.AvatarLaserWars2.Environment
                 LocalScale = new Vector3(2f, 2f, 17f);
                 LocalRotation = Quaternion.CreateFromAxisAngle(Vector3.Right, Angle.FromDegrees(90.0f).Radians);
                 DepthStencilState = DepthStencilState.DepthRead;
-                DrawPriority = (int)(int)ALW2DrawPriorities.PlayerShield;
+                DrawPriority = (int)ALW2DrawPriorities.PlayerShield;
                 AlphaSort = true;
             }
 

@@ -29,7 +29,7 @@ namespace DRARAVAN.AvatarLaserWars2.Net
         }
         protected override void SendData(BinaryWriter writer)
         {
-            writer.Write((byte)(int)GunFiredFrom.ID);
+            writer.Write((byte)GunFiredFrom.ID);
             writer.Write(Headshot);
         }
         protected override SendDataOptions SendDataOptions

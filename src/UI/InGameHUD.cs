@@ -857,7 +857,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 {
                     if (InnaccuracyMultiplier < 1.0f)
                     {
-                        float speed = (MathHelper.Max((float)Math.Abs(mapping.Movement.X), (float)Math.Abs(mapping.Movement.Y))) * ActiveGun.InnaccuracySpeed;
+                        float speed = (MathHelper.Max(Math.Abs(mapping.Movement.X), Math.Abs(mapping.Movement.Y))) * ActiveGun.InnaccuracySpeed;
                         InnaccuracyMultiplier += speed * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     }
                     if (InnaccuracyMultiplier > 1.0f)
@@ -879,9 +879,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 }
             }
 
-            ControllerButtons pressedButtons = controller.PressedButtons;
-
-            if (pressedButtons.Start)
+            if (controller.PressedButtons.Start)
             {
                 _game.GameScreen.ShowInGameMenu();
             }
@@ -951,16 +949,14 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                     AvatarLaserWars2Game.Instance.PlayerStats.Melees += 1;
 
                     Matrix rot = LocalPlayer.FPSCamera.LocalToWorld;
-                    Vector3 temp1 = rot.Forward + rot.Up * 0.015f;
-                    Vector3 dir = Vector3.Normalize(temp1);
+                    Vector3 dir = Vector3.Normalize(rot.Forward + rot.Up * 0.015f);
 
 
                     Vector3 location = LocalPlayer.FPSCamera.WorldPosition - dir * .5f;
                     LocalPlayer.Scene.Children.Add(melee);
                     melee.SetPosition(location);
 
-                    Vector3 fireDir = dir;
-                    melee.MeleePhysics.LocalVelocity = fireDir * 25;
+                    melee.MeleePhysics.LocalVelocity = dir * 25;
                     melee.LocalScale = new Vector3(3, 3, 3);
 
                 }
@@ -1212,7 +1208,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                     else
                         offset = ActiveGun.MinInnaccuracy * this.CrosshairSizeMultiplier + this.InnaccuracyMultiplier * (ActiveGun.MaxInnaccuracy * this.CrosshairSizeMultiplier - ActiveGun.MinInnaccuracy * this.CrosshairSizeMultiplier);
 
-                    _crosshairTickDrawLocation = (float)(offset / fov * 1280);
+                    _crosshairTickDrawLocation = offset / fov * 1280;
 
                     spriteBatch.Draw(_crosshairTick, new Vector2(safeArea.Center.X + (int)_crosshairTickDrawLocation, safeArea.Center.Y - 1), imageColor);
                     spriteBatch.Draw(_crosshairTick, new Vector2(safeArea.Center.X - (9 + (int)_crosshairTickDrawLocation), safeArea.Center.Y - 1), imageColor);

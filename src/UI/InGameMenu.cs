@@ -46,8 +46,8 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             VerticalAlignment = VerticalAlignmentTypes.Top;
             HorizontalAlignment = HorizontalAlignmentTypes.Center;
 
-            DrawArea = new Rectangle(0, game.GraphicsDevice.Viewport.TitleSafeArea.Top, (int)(525),
-                    (int)game.GraphicsDevice.Viewport.TitleSafeArea.Height);
+            DrawArea = new Rectangle(0, game.GraphicsDevice.Viewport.TitleSafeArea.Top, 525,
+                    game.GraphicsDevice.Viewport.TitleSafeArea.Height);
 
             _mapBackground = _game._uiSprites["MapBackground_Pause"];
             _playerIndicator = _game._uiSprites["Indicator"];

@@ -203,7 +203,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
 
             }
 
-            return (int)RankManager.LocalPlayerRank >= (int)Grenade.UnlockRanks[(int)grenade];
+            return RankManager.LocalPlayerRank >= Grenade.UnlockRanks[(int)grenade];
         }
 
         public static string GrenadeDefinition(GrenadeTypes grenade)

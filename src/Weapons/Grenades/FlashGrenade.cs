@@ -58,13 +58,13 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                         SoundManager.Instance.SetGlobalVarible("Deafness", 1.0f);
                         float time = (_shooter.Team == _game.LocalPlayer.Team) ? 4 : 8;
 
-                        _game.LocalPlayer.FlashTimer = new OneShotTimer(TimeSpan.FromSeconds((double)time));
+                        _game.LocalPlayer.FlashTimer = new OneShotTimer(TimeSpan.FromSeconds(time));
 
                         if (ray.Length > 10)
                         {
                             float diff = (20f - ray.Length) / 10f;
                             float remaining = diff * time;
-                            _game.LocalPlayer.FlashTimer.Update(TimeSpan.FromSeconds((double)(time - remaining)));
+                            _game.LocalPlayer.FlashTimer.Update(TimeSpan.FromSeconds(time - remaining));
                         }
                         _game.SendStateMessage = true;
                         GrenadeHitPlayerMessage.Send((LocalNetworkGamer)AvatarLaserWars2Game.Instance.LocalPlayer.Gamer, _shooter.Gamer, GrenadeTypes.Flash);

@@ -371,7 +371,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                     World w = (World)e;
 
                     Triangle3D tri;
-                    float? dis = ((CollisionMap)w._collsion).CollidesWith(lineOfMovement, out tri);
+                    float? dis = w._collsion.CollidesWith(lineOfMovement, out tri);
 
                     colPolys.Clear();
                     {

@@ -55,7 +55,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                     LineF3D line = new LineF3D(this.LocalPosition, AvatarLaserWars2Game.Instance.LocalPlayer.LocalPosition + Vector3.UnitY);
                     if (line.Length < MaxDamageRadius)
                     {
-                        float? hit = ((CollisionMap)AvatarLaserWars2Game.Instance.GameScreen._environment._collsion).CollidesWith(line);
+                        float? hit = AvatarLaserWars2Game.Instance.GameScreen._environment._collsion.CollidesWith(line);
 
                         if (!hit.HasValue)
                         {
