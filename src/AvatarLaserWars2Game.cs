@@ -655,7 +655,7 @@ namespace DRARAVAN.AvatarLaserWars2
         {
             NetworkSessionProperties networkProps = new NetworkSessionProperties();
             networkProps[(int)NetworkProps.Version] = NetworkVersion;            
-            networkProps[(int)NetworkProps.GameMode] = 0;
+            networkProps[(int)NetworkProps.GameMode] = (int)GameMode.FreeForAll;
 
             if (local)
             {
@@ -1160,7 +1160,7 @@ namespace DRARAVAN.AvatarLaserWars2
 
             bool isEcho = message.Sender == local;
 
-            if (2 != (int)CurrentNetworkSession.SessionProperties[(int)NetworkProps.Version].Value)
+            if (NetworkVersion != CurrentNetworkSession.SessionProperties[(int)NetworkProps.Version].Value)
             {
                 EndGame();
                 FrontEnd.ShowUIDialog("Session Ended", "You have a different version of the game than the host.", false);

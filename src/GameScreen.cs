@@ -1058,7 +1058,7 @@ namespace DRARAVAN.AvatarLaserWars2
                 case InGameMenuItems.Invite:
 
                     //only invite them if they are allowed to chat with other people
-                    if (gamer.Privileges.AllowCommunication > 0 && !gamer.IsGuest)
+                    if (gamer.Privileges.AllowCommunication > GamerPrivilegeSetting.Blocked && !gamer.IsGuest)
                         _game.ShowInvite(true);
 
                     break;

@@ -66,17 +66,17 @@ namespace DRARAVAN.AvatarLaserWars2
         /// <summary>
         /// A list of reward sprites corresponding to KillStreaks enum ordinal
         /// </summary>
-        static public Sprite[] Sprites = new Sprite[13];
+        static public Sprite[] Sprites = new Sprite[(int)KillStreaks.Count];
 
         /// <summary>
         /// Lowest player rank that reward can be unlocked
         /// </summary>
-        static public RankLevels[] UnlockRanks = new RankLevels[13];
+        static public RankLevels[] UnlockRanks = new RankLevels[(int)KillStreaks.Count];
 
         /// <summary>
         /// Number of kills needed to unlock a reward, corresponds to KillStreaks enum ordinal
         /// </summary>
-        static private int[] KillsPerKillstreak = new int[13];
+        static private int[] KillsPerKillstreak = new int[(int)KillStreaks.Count];
 
         /// <summary>
         /// String buffer for kill string message

@@ -9,26 +9,26 @@ namespace DRARAVAN.AvatarLaserWars2
 {
     public class PerksManager
     {
-        public static Sprite[] Sprites = new Sprite[15];
-        public static RankLevels[] UnlockRanks = new RankLevels[15];
+        public static Sprite[] Sprites = new Sprite[(int)Perks.Count];
+        public static RankLevels[] UnlockRanks = new RankLevels[(int)Perks.Count];
 
         static PerksManager()
         {
-            Sprites[11] = AvatarLaserWars2Game.Instance._dxtIconSprites["Ammo"];
-            Sprites[9] = AvatarLaserWars2Game.Instance._dxtIconSprites["BlastShield"];
-            Sprites[4] = AvatarLaserWars2Game.Instance._dxtIconSprites["BlindEye"];
-            Sprites[13] = AvatarLaserWars2Game.Instance._dxtIconSprites["ClipSize"];
-            Sprites[10] = AvatarLaserWars2Game.Instance._dxtIconSprites["ExtremeConditioning"];
-            Sprites[12] = AvatarLaserWars2Game.Instance._dxtIconSprites["Grenades"];
-            Sprites[8] = AvatarLaserWars2Game.Instance._dxtIconSprites["Hardline"];
-            Sprites[6] = AvatarLaserWars2Game.Instance._dxtIconSprites["Marksman"];
-            Sprites[5] = AvatarLaserWars2Game.Instance._dxtIconSprites["QuickDraw"];
-            Sprites[2] = AvatarLaserWars2Game.Instance._dxtIconSprites["Recon"];
-            Sprites[1] = AvatarLaserWars2Game.Instance._dxtIconSprites["Silencer"];
-            Sprites[0] = AvatarLaserWars2Game.Instance._dxtIconSprites["SleightOfHand"];
-            Sprites[7] = AvatarLaserWars2Game.Instance._dxtIconSprites["Stalker"];
-            Sprites[3] = AvatarLaserWars2Game.Instance._dxtIconSprites["SteadyAim"];
-            Sprites[14] = AvatarLaserWars2Game.Instance._dxtIconSprites["Ammo"];
+            Sprites[(int)Perks.Ammo] = AvatarLaserWars2Game.Instance._dxtIconSprites["Ammo"];
+            Sprites[(int)Perks.BlastShield] = AvatarLaserWars2Game.Instance._dxtIconSprites["BlastShield"];
+            Sprites[(int)Perks.BlindEye] = AvatarLaserWars2Game.Instance._dxtIconSprites["BlindEye"];
+            Sprites[(int)Perks.ClipSize] = AvatarLaserWars2Game.Instance._dxtIconSprites["ClipSize"];
+            Sprites[(int)Perks.ExtremeConditioning] = AvatarLaserWars2Game.Instance._dxtIconSprites["ExtremeConditioning"];
+            Sprites[(int)Perks.Grenades] = AvatarLaserWars2Game.Instance._dxtIconSprites["Grenades"];
+            Sprites[(int)Perks.Hardline] = AvatarLaserWars2Game.Instance._dxtIconSprites["Hardline"];
+            Sprites[(int)Perks.Marksman] = AvatarLaserWars2Game.Instance._dxtIconSprites["Marksman"];
+            Sprites[(int)Perks.QuickDraw] = AvatarLaserWars2Game.Instance._dxtIconSprites["QuickDraw"];
+            Sprites[(int)Perks.Recon] = AvatarLaserWars2Game.Instance._dxtIconSprites["Recon"];
+            Sprites[(int)Perks.Silencer] = AvatarLaserWars2Game.Instance._dxtIconSprites["Silencer"];
+            Sprites[(int)Perks.SleightOfHand] = AvatarLaserWars2Game.Instance._dxtIconSprites["SleightOfHand"];
+            Sprites[(int)Perks.Stalker] = AvatarLaserWars2Game.Instance._dxtIconSprites["Stalker"];
+            Sprites[(int)Perks.SteadyAim] = AvatarLaserWars2Game.Instance._dxtIconSprites["SteadyAim"];
+            Sprites[(int)Perks.None] = AvatarLaserWars2Game.Instance._dxtIconSprites["Ammo"];
 
             UnlockRanks[(int)Perks.Ammo] = RankLevels.MajorGeneral;
             UnlockRanks[(int)Perks.BlastShield] = RankLevels.Colonel;

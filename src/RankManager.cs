@@ -16,7 +16,7 @@ namespace DRARAVAN.AvatarLaserWars2
                                             99000, 108900, 119300, 130200, 141600, 153500, 165900, 178800, 192200, 206200,
                                             220800, 236000, 251800, 268200};
 
-        public static Sprite[] Sprites = new Sprite[35];
+        public static Sprite[] Sprites = new Sprite[(int)RankLevels.Count];
 
         static RankManager()
         {

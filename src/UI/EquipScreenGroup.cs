@@ -93,14 +93,14 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             ShoulderTimer = new Timers.OneShotTimer(TimeSpan.FromSeconds(rand.Next(5, 15)));
             NextReloadTimer = new Timers.OneShotTimer(TimeSpan.FromSeconds(rand.Next(5, 15)));
             
-            Avatar.Animations.Play("Stand", 0, TimeSpan.Zero);
-            Avatar.Animations.Play("IdleHead", 4, TimeSpan.Zero); //get to default animation ready
+            Avatar.Animations.Play("Stand", (int)Player.AnimChannels.Lower, TimeSpan.Zero);
+            Avatar.Animations.Play("IdleHead", (int)Player.AnimChannels.Head, TimeSpan.Zero); //get to default animation ready
             RightHand = Avatar.GetAvatarPart(AvatarBone.HandRight);
             LeftHand = Avatar.GetAvatarPart(AvatarBone.HandLeft);
             RightHand.Children.Clear();
             gunInHand = CurrentGun.CreateEntity(false);
             RightHand.Children.Add(gunInHand);
-            Avatar.Animations.Play(CurrentGun.UpperIdle(false), 2, TimeSpan.Zero);
+            Avatar.Animations.Play(CurrentGun.UpperIdle(false), (int)Player.AnimChannels.Upper, TimeSpan.Zero);
         }
 
 
@@ -220,28 +220,28 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             }
 
 
-            if (PlayGrenadeAnim && Avatar.Animations[6] == null)
+            if (PlayGrenadeAnim && Avatar.Animations[(int)Player.AnimChannels.LeftArm] == null)
             {
                 
-                Avatar.Animations.Play("Grenade_Throw", 6, TimeSpan.Zero);
+                Avatar.Animations.Play("Grenade_Throw", (int)Player.AnimChannels.LeftArm, TimeSpan.Zero);
             }
-            else if (Avatar.Animations[6] != null)
+            else if (Avatar.Animations[(int)Player.AnimChannels.LeftArm] != null)
             {
-                Avatar.Animations[6].Looping = false;
-                if (Avatar.Animations[6].Finished)
+                Avatar.Animations[(int)Player.AnimChannels.LeftArm].Looping = false;
+                if (Avatar.Animations[(int)Player.AnimChannels.LeftArm].Finished)
                 {
                     Avatar.Animations.ClearAnimation(6, TimeSpan.Zero);
                     if (PlayGrenadeAnim)
                     {
                         LeftHand.Children.Clear();
-                        Avatar.Animations.Play("Grenade_Reset", 6, TimeSpan.Zero);
+                        Avatar.Animations.Play("Grenade_Reset", (int)Player.AnimChannels.LeftArm, TimeSpan.Zero);
                         PlayGrenadeAnim = false;
                     }
                 }
             }
             if (currentAnimState == AnimationState.Reloading)
             {
-                if (Avatar.Animations[2].Finished)
+                if (Avatar.Animations[(int)Player.AnimChannels.Upper].Finished)
                 {
                     currentAnimState = AnimationState.Unshouldered;
                     FinishReload();
@@ -257,10 +257,10 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                         {
 
                             currentAnimState = AnimationState.Reloading;
-                            AnimationPlayer player = Avatar.Animations.Play(CurrentGun.ReloadAnim, 2, TimeSpan.FromSeconds(.25));
+                            AnimationPlayer player = Avatar.Animations.Play(CurrentGun.ReloadAnim, (int)Player.AnimChannels.Upper, TimeSpan.FromSeconds(.25));
                             var reloadTime = (float)CurrentGun.ReloadTime.TotalSeconds;
 
-                            if (_game.LocalPlayer.Perk == default(Perks))
+                            if (_game.LocalPlayer.Perk == Perks.SleightOfHand)
                             {
                                 reloadTime /= 2;
                             }
@@ -281,7 +281,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 if (currentAnimState == AnimationState.Reloading)
                 {
                     currentAnimState = AnimationState.Dropping;
-                    AnimationPlayer player = Avatar.Animations.Play(PreviousGun.TakeOutAnim, 2, TimeSpan.FromSeconds(.25));
+                    AnimationPlayer player = Avatar.Animations.Play(PreviousGun.TakeOutAnim, (int)Player.AnimChannels.Upper, TimeSpan.FromSeconds(.25));
                     player.Reversed = true;
 
                     var dropTime = (float)PreviousGun.DropTime.TotalSeconds;
@@ -293,7 +293,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                     if (!usingAnimationPlaying)
                     {
                         currentAnimState = AnimationState.Dropping;
-                        AnimationPlayer player = Avatar.Animations.Play(PreviousGun.TakeOutAnim, 2, TimeSpan.FromSeconds(.25));
+                        AnimationPlayer player = Avatar.Animations.Play(PreviousGun.TakeOutAnim, (int)Player.AnimChannels.Upper, TimeSpan.FromSeconds(.25));
                         player.Reversed = true;
 
                         var dropTime = (float)PreviousGun.DropTime.TotalSeconds;
@@ -302,20 +302,20 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 }
                 else if (currentAnimState == AnimationState.Dropping)
                 {
-                    if (Avatar.Animations[2].Finished)
+                    if (Avatar.Animations[(int)Player.AnimChannels.Upper].Finished)
                     {
                         RightHand.Children.Clear();
                         gunInHand = CurrentGun.CreateEntity(false);
                         RightHand.Children.Add(gunInHand);
                         currentAnimState = AnimationState.Raising;
-                        AnimationPlayer player = Avatar.Animations.Play(CurrentGun.TakeOutAnim, 2, TimeSpan.FromSeconds(.25));
+                        AnimationPlayer player = Avatar.Animations.Play(CurrentGun.TakeOutAnim, (int)Player.AnimChannels.Upper, TimeSpan.FromSeconds(.25));
                         var raiseTime = (float)CurrentGun.RaiseTime.TotalSeconds;
                         player.Speed = (float)(player.Duration.TotalSeconds / raiseTime);
                     }
                 }
                 else if (currentAnimState == AnimationState.Raising)
                 {
-                    if (Avatar.Animations[2].Finished)
+                    if (Avatar.Animations[(int)Player.AnimChannels.Upper].Finished)
                     {
                         currentAnimState = AnimationState.Unshouldered;
                         SwitchGuns = false;
@@ -327,7 +327,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 if (currentAnimState == AnimationState.Unshouldered)
                 {
                     currentAnimState = AnimationState.Shouldering;
-                    var player = Avatar.Animations.Play(CurrentGun.ShoulderAnim, 2, TimeSpan.FromSeconds(.25));
+                    var player = Avatar.Animations.Play(CurrentGun.ShoulderAnim, (int)Player.AnimChannels.Upper, TimeSpan.FromSeconds(.25));
                     var shoulderTime = (float)CurrentGun.ShoulderTime.TotalSeconds;
                     if (_game.LocalPlayer.Perk == Perks.QuickDraw)
                     {
@@ -341,7 +341,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                 if (currentAnimState == AnimationState.Shouldered)
                 {
                     currentAnimState = AnimationState.UnShouldering;
-                    var player = Avatar.Animations.Play(CurrentGun.ShoulderAnim, 2, TimeSpan.FromSeconds(.25));
+                    var player = Avatar.Animations.Play(CurrentGun.ShoulderAnim, (int)Player.AnimChannels.Upper, TimeSpan.FromSeconds(.25));
                     player.Reversed = true;
                     var shoulderTime = (float)CurrentGun.ShoulderTime.TotalSeconds;
                     if (_game.LocalPlayer.Perk == Perks.QuickDraw)
@@ -354,14 +354,14 @@ namespace DRARAVAN.AvatarLaserWars2.UI
 
             if (currentAnimState == AnimationState.Shouldering)
             {
-                if (Avatar.Animations[2].Finished)
+                if (Avatar.Animations[(int)Player.AnimChannels.Upper].Finished)
                 {
                     currentAnimState = AnimationState.Shouldered;
                 }
             }
             if (currentAnimState == AnimationState.UnShouldering)
             {
-                if (Avatar.Animations[2].Finished)
+                if (Avatar.Animations[(int)Player.AnimChannels.Upper].Finished)
                 {
                     currentAnimState = AnimationState.Unshouldered;
                 }
@@ -374,26 +374,26 @@ namespace DRARAVAN.AvatarLaserWars2.UI
 
                     if (_isMoveing)
                     {
-                        if (Avatar.Animations[2] == null || Avatar.Animations[2].Name != CurrentGun.UpperWalk(Shouldering))
-                            Avatar.Animations.Play(CurrentGun.UpperWalk(Shouldering), 2, TimeSpan.Zero);
+                        if (Avatar.Animations[(int)Player.AnimChannels.Upper] == null || Avatar.Animations[(int)Player.AnimChannels.Upper].Name != CurrentGun.UpperWalk(Shouldering))
+                            Avatar.Animations.Play(CurrentGun.UpperWalk(Shouldering), (int)Player.AnimChannels.Upper, TimeSpan.Zero);
                     }
                     else
                     {
-                        if (Avatar.Animations[2] == null || Avatar.Animations[2].Name != CurrentGun.UpperIdle(Shouldering))
-                            Avatar.Animations.Play(CurrentGun.UpperIdle(Shouldering), 2, TimeSpan.Zero);
+                        if (Avatar.Animations[(int)Player.AnimChannels.Upper] == null || Avatar.Animations[(int)Player.AnimChannels.Upper].Name != CurrentGun.UpperIdle(Shouldering))
+                            Avatar.Animations.Play(CurrentGun.UpperIdle(Shouldering), (int)Player.AnimChannels.Upper, TimeSpan.Zero);
                     }
                 }
             }
 
             if (_isMoveing)
             {
-                if (Avatar.Animations[0] == null || Avatar.Animations[0].Name != "Walk")
-                    Avatar.Animations.Play("Walk", 0, TimeSpan.FromSeconds(.25));
+                if (Avatar.Animations[(int)Player.AnimChannels.Lower] == null || Avatar.Animations[(int)Player.AnimChannels.Lower].Name != "Walk")
+                    Avatar.Animations.Play("Walk", (int)Player.AnimChannels.Lower, TimeSpan.FromSeconds(.25));
             }
             else
             {
-                if (Avatar.Animations[0] == null || Avatar.Animations[0].Name != "Stand")
-                    Avatar.Animations.Play("Stand", 0, TimeSpan.FromSeconds(.25));
+                if (Avatar.Animations[(int)Player.AnimChannels.Lower] == null || Avatar.Animations[(int)Player.AnimChannels.Lower].Name != "Stand")
+                    Avatar.Animations.Play("Stand", (int)Player.AnimChannels.Lower, TimeSpan.FromSeconds(.25));
             }
 
 

@@ -1202,7 +1202,7 @@ namespace DRARAVAN.AvatarLaserWars2.UI
                     Angle offset;
                     if (LocalPlayer.Shouldering && !LocalPlayer.Reloading)
                     {
-                        Angle min = Angle.Lerp(ActiveGun.MinInnaccuracy * this.CrosshairSizeMultiplier, ActiveGun.ShoulderedMinAccuracy, (LocalPlayer.Avatar.Animations[2]).Progress);
+                        Angle min = Angle.Lerp(ActiveGun.MinInnaccuracy * this.CrosshairSizeMultiplier, ActiveGun.ShoulderedMinAccuracy, (LocalPlayer.Avatar.Animations[(int)Player.AnimChannels.Upper]).Progress);
                         offset = min + this.InnaccuracyMultiplier * (ActiveGun.ShoulderedMaxAccuracy - min);
                     }
                     else
@@ -1430,12 +1430,12 @@ namespace DRARAVAN.AvatarLaserWars2.UI
             if (LocalPlayer.Dead == false)
             {
                 HealthRecoverTimer.Update(gameTime.ElapsedGameTime);
-                if (PlayerHealth < 1.0f && HealthRecoverTimer.Expired)
+                if (PlayerHealth < MaxHealth && HealthRecoverTimer.Expired)
                 {
                     PlayerHealth += HealthRecoverRate * (float)gameTime.ElapsedGameTime.TotalSeconds;
-                    if (PlayerHealth >= 1.0f)
+                    if (PlayerHealth >= MaxHealth)
                     {
-                        PlayerHealth = 1.0f;
+                        PlayerHealth = MaxHealth;
                         playersThatHitMe.Clear();
                         if (_breathCue != null && _breathCue.IsPlaying)
                         {

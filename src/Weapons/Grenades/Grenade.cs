@@ -38,9 +38,9 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
 		#endregion
 
         #region Properties
-        public static Sprite[] Sprites = new Sprite[9];
+        public static Sprite[] Sprites = new Sprite[(int)GrenadeTypes.Count];
 
-        public static RankLevels[] UnlockRanks = new RankLevels[9];
+        public static RankLevels[] UnlockRanks = new RankLevels[(int)GrenadeTypes.Count];
 		public GrenadeTypes GrenadeType;
         protected AvatarLaserWars2Game _game;
         protected bool _noCollideFrame;
@@ -386,7 +386,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                 else if (e is Player && e != _shooter && !_firstUpdate)
                 {
                     Player p = (Player)e;
-                    Capsule c = new Capsule(new LineF3D(e.LocalPosition + Vector3.UnitY*.25f, e.LocalPosition + new Vector3(0, p.Avatar.AvatarHeight - .25f, 0)), 0.25f);
+                    Capsule c = new Capsule(new LineF3D(e.LocalPosition + Vector3.UnitY*Player.CollisionRadius, e.LocalPosition + new Vector3(0, p.Avatar.AvatarHeight - Player.CollisionRadius, 0)), Player.CollisionRadius);
 
                     float? dis, dis2;
 
