@@ -14,12 +14,6 @@ using Microsoft.Xna.Framework.Media;
 using DRARAVAN.IO;
 using DRARAVAN.IO.Storage;
 
-using M = Microsoft.Xna.Framework;
-using MG = Microsoft.Xna.Framework.Graphics;
-using I = Microsoft.Xna.Framework.Input;
-using C = Microsoft.Xna.Framework.Content;
-using D = Microsoft.Xna.Framework.Design;
-
 using DRARAVAN.AvatarLaserWars2.Weapons;
 using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 using DRARAVAN.Drawing.Particles;

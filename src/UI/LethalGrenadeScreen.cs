@@ -12,7 +12,6 @@ using DRARAVAN.Audio;
 using DRARAVAN.Drawing;
 using DRARAVAN.Drawing.UI;
 using DRARAVAN.Input;
-using DRARAVAN.Security;
 using DRARAVAN.Timers;
 using DRARAVAN.IO.Storage;
 

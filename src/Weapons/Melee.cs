@@ -9,12 +9,6 @@ using DRARAVAN.AvatarLaserWars2.Weapons.Grenades;
 using DRARAVAN.Drawing.Particles;
 using DRARAVAN.Drawing.Lights;
 
-using M = Microsoft.Xna.Framework;
-using MG = Microsoft.Xna.Framework.Graphics;
-using I = Microsoft.Xna.Framework.Input;
-using C = Microsoft.Xna.Framework.Content;
-using D = Microsoft.Xna.Framework.Design;
-
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
