@@ -1231,14 +1231,14 @@ namespace DRARAVAN.AvatarLaserWars2
         {
             get
             {
-                float physicsMax = 5;
+                float max = 5;
                 if (Perk == Perks.ExtremeConditioning)
-                    physicsMax *= 2f;
+                    max *= 2f;
 
                 if(!RunFasterTimer.Expired)
-                    physicsMax *= 2f;
+                    max *= 2f;
 
-                return physicsMax;
+                return max;
             }
         }
         protected override void UpdateVelocity(DRARAVAN.Input.FPSControllerMapping input, GameTime gameTime)
