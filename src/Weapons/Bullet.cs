@@ -292,7 +292,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
                     else if (e is Player && e != _shooter && !_firstUpdate)
                     {
                         Player p = (Player)e;
-                        Capsule c = new Capsule(new LineF3D(e.LocalPosition + new Vector3(0, Player.CollisionRadius, 0), e.LocalPosition + new Vector3(0, p.Avatar.AvatarHeight - Player.CollisionRadius, 0)), Player.CollisionRadius);
+                        Capsule c = p.PlayerCapsule;
 
                         BoundingSphere head = new BoundingSphere(c.Segment.End, .25f);
 

@@ -130,7 +130,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons
                     else if (e is Player && e != _localPlayer && !_firstUpdate)
                     {
                         Player p = (Player)e;
-                        Capsule cap = new Capsule(new LineF3D(e.LocalPosition + new Vector3(0, Player.CollisionRadius, 0), e.LocalPosition + new Vector3(0, p.Avatar.AvatarHeight - Player.CollisionRadius, 0)), Player.CollisionRadius);
+                        Capsule cap = p.PlayerCapsule;
                         if (!cap.Contains(this._lastPosition))
                         {
                             float? dis;

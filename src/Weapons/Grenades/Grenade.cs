@@ -386,7 +386,7 @@ namespace DRARAVAN.AvatarLaserWars2.Weapons.Grenades
                 else if (e is Player && e != _shooter && !_firstUpdate)
                 {
                     Player p = (Player)e;
-                    Capsule c = new Capsule(new LineF3D(e.LocalPosition + Vector3.UnitY*Player.CollisionRadius, e.LocalPosition + new Vector3(0, p.Avatar.AvatarHeight - Player.CollisionRadius, 0)), Player.CollisionRadius);
+                    Capsule c = p.PlayerCapsule;
 
                     float? dis, dis2;
 
